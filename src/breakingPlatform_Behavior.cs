@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// Planks are held rigid until they are released. Once isBreaking is set, the object removes itself
+/// after lifeSpan seconds.
+/// </summary>
+[System.Serializable]
+public class breakingPlatform_Behavior : MonoBehaviour {
+
+	private float startTime;
+	private float lifeSpan = 3.0f;
+	private bool isBreaking;
+	
+	public Rigidbody[] plankRigidbody;
+	private int i;
+	
+	private Collider colliderComponent;
+	
+	public virtual void Start () {
+		isBreaking = false;
+		
+		i = 0;
+		// Kinematic and without gravity, so the planks keep the platform's shape and ignore
+		// physics.
+		while(i < plankRigidbody.Length) {
+			plankRigidbody[i].isKinematic = true;
+			plankRigidbody[i].useGravity = false;
+			i++;
+		}
+	}
+
+	public virtual void Update () {
+		if(isBreaking) {
+			if(Time.time - startTime > lifeSpan) {
+				Destroy(this.gameObject);
+			}
+		}
+	}
+}
