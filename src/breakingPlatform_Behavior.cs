@@ -29,6 +29,23 @@ public class breakingPlatform_Behavior : MonoBehaviour {
 		}
 	}
 
+	public virtual void BreakPlatform () {
+		isBreaking = true;
+		startTime = Time.time;
+		
+		i = 0;
+		// The planks fall apart under gravity.
+		while(i < plankRigidbody.Length) {
+			plankRigidbody[i].isKinematic = false;
+			plankRigidbody[i].useGravity = true;
+			i++;
+		}
+		
+		// Without its collider the platform cannot be landed on a second time.
+		colliderComponent = GetComponent<Collider>();
+		if(colliderComponent) colliderComponent.enabled = false;
+	}
+
 	public virtual void Update () {
 		if(isBreaking) {
 			if(Time.time - startTime > lifeSpan) {

@@ -1,0 +1,38 @@
+// Drives the start as a player would: a fresh world with its own saved-values file, the device
+// commands, and everything the start printed.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Game : IDisposable
+{
+    readonly string prefsFile = Path.Combine(Path.GetTempPath(), $"prefs-{Guid.NewGuid():N}.txt");
+    readonly StringWriter output = new StringWriter();
+
+    public Game(bool lite = false, string prefs = null)
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
+        if (prefs != null) File.WriteAllText(prefsFile, prefs.Replace(" = ", "\t").Replace("; ", "\n"));
+        Engine.Out = output;
+        Device.Start(lite);
+    }
+
+    /// <summary>Runs the commands and returns what they printed.</summary>
+    public string Run(string commands)
+    {
+        int from = output.GetStringBuilder().Length;
+        new Device().Run(new StringReader(commands.Replace("; ", "\n")));
+        return output.ToString().Substring(from);
+    }
+
+    public string All => output.ToString();
+
+    public void Dispose()
+    {
+        Engine.Out = Console.Out;
+        File.Delete(prefsFile);
+    }
+}
