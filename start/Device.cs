@@ -108,22 +108,29 @@ public class Device
 
     static string OneLine(string text) => text.Replace("\n", "\\n");
 
-    /// <summary>What the player sees: texts, textures and the visible objects with their place in
-    /// the view.</summary>
+    /// <summary>What the player sees and hears: texts, textures, the sky, the visible objects with
+    /// their place in the view, running particles, lights and sounds.</summary>
     static void Show()
     {
         Engine.Log($"[show] scene {Engine.SceneName}");
         var active = Engine.ActiveObjects().ToList();
-        foreach (var t in active.SelectMany(g => g.GetComponents<GUIText>()).Where(t => t.OnScreen))
+        foreach (var t in active.SelectMany(g => g.GetComponents<GUIText>()).Where(t => t.OnScreen && t.material.color.a > 0))
             Engine.Log($"  text {t.name}: \"{OneLine(t.text)}\"");
-        foreach (var t in active.SelectMany(g => g.GetComponents<GUITexture>()).Where(t => t.OnScreen))
+        foreach (var t in active.SelectMany(g => g.GetComponents<GUITexture>()).Where(t => t.OnScreen && t.color.a > 0))
             Engine.Log($"  texture {t.name}");
+        if (RenderSettings.skybox != null) Engine.Log($"  sky {RenderSettings.skybox.name}");
         var camera = Camera.main;
         foreach (var r in active.SelectMany(g => g.GetComponents<Renderer>()).Where(r => r.isVisible))
         {
             var v = camera.WorldToViewportPoint(r.transform.position);
             Engine.Log(string.Format(CultureInfo.InvariantCulture, "  object {0} [{1}] at {2:F2} {3:F2}", r.name, r.tag, v.x, v.y));
         }
+        foreach (var p in active.SelectMany(g => g.GetComponents<ParticleSystem>()).Where(p => p.isPlaying))
+            Engine.Log($"  particles {p.name} {p.GetComponent<Renderer>()?.material.name}");
+        foreach (var l in active.SelectMany(g => g.GetComponents<Light>()).Where(l => l.enabled))
+            Engine.Log(string.Format(CultureInfo.InvariantCulture, "  light {0} {1:F2}", l.name, l.intensity));
+        foreach (var a in active.SelectMany(g => g.GetComponents<AudioSource>()).Where(a => a.isPlaying))
+            Engine.Log($"  sound {a.name} {(a.clip ?? a.lastOneShot)?.name}{(a.mute ? " muted" : "")}");
     }
 
     static void Prefs()

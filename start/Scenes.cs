@@ -11,6 +11,7 @@ public static partial class Scenes
     {
         Lite = lite;
         Engine.RegisterScene(First, BuildFirst);
+        Engine.RegisterScene("title_menu", BuildTitleMenu);
     }
 
     /// <summary>The entry scene: one object that loads the title menu.</summary>

@@ -40,7 +40,7 @@ namespace UnityEngine
     {
         public Rect ScreenRect()
         {
-            Vector3 p = transform.position, s = transform.lossyScale;
+            Vector3 p = transform.position, s = Size;
             Rect inset = PixelInset;
             float w = s.x * Screen.width, h = s.y * Screen.height;
             return new Rect(p.x * Screen.width - w / 2 + inset.x, p.y * Screen.height - h / 2 + inset.y,
@@ -48,15 +48,16 @@ namespace UnityEngine
         }
 
         internal virtual Rect PixelInset => default;
+        internal virtual Vector3 Size => transform.lossyScale;
 
         public bool HitTest(Vector3 screenPosition) => isActiveAndEnabled && ScreenRect().Contains(screenPosition);
 
-        /// <summary>Shown: enabled on an active object, in front, and overlapping the screen.</summary>
+        /// <summary>Shown: enabled on an active object and overlapping the screen.</summary>
         public bool OnScreen
         {
             get
             {
-                if (!isActiveAndEnabled || transform.position.z < 0) return false;
+                if (!isActiveAndEnabled) return false;
                 var r = ScreenRect();
                 return r.xMax > 0 && r.xMin < Screen.width && r.yMax > 0 && r.yMin < Screen.height;
             }
@@ -75,6 +76,7 @@ namespace UnityEngine
     {
         public string text = string.Empty;
         public int fontSize;
+        internal override Vector3 Size => Vector3.zero;
         [NoCopy] Material own;
 
         /// <summary>Each text has its own material, so a colour set on one changes no other.</summary>
@@ -93,7 +95,7 @@ namespace UnityEngine
         public bool mute, loop, playOnAwake;
         public float volume = 1, pitch = 1;
         [NoCopy] bool playing, paused;
-        [NoCopy] float playStart, pausedAt;
+        [NoCopy] float playStart, pausedAt, oneShotEnd = -1;
         [NoCopy] public int oneShots;
         [NoCopy] public AudioClip lastOneShot;
 
@@ -103,13 +105,19 @@ namespace UnityEngine
             set => playStart = Time.realtimeSinceStartup - value;
         }
 
-        public bool isPlaying => playing && !paused && (loop || clip == null || time < clip.length);
+        public bool isPlaying => playing && !paused && (loop || clip == null || time < clip.length) ||
+            Time.realtimeSinceStartup < oneShotEnd;
 
         public void Play() { playing = true; paused = false; playStart = Time.realtimeSinceStartup; }
         public void Stop() { playing = false; paused = false; }
         public void Pause() { if (playing && !paused) { pausedAt = time; paused = true; } }
         public void UnPause() { if (paused) { paused = false; time = pausedAt; } }
-        public void PlayOneShot(AudioClip oneShot) { oneShots++; lastOneShot = oneShot; }
+        public void PlayOneShot(AudioClip oneShot)
+        {
+            oneShots++;
+            lastOneShot = oneShot;
+            oneShotEnd = Time.realtimeSinceStartup + (oneShot?.length ?? 0);
+        }
         public void PlayOneShot(AudioClip oneShot, float volumeScale) => PlayOneShot(oneShot);
     }
 

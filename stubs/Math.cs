@@ -65,7 +65,7 @@ namespace UnityEngine
             if (ma < 1e-5f || mb < 1e-5f) return LerpUnclamped(a, b, t);
             Vector3 na = a / ma, nb = b / mb;
             float angle = (float)Math.Acos(Mathf.Clamp(Dot(na, nb), -1, 1));
-            if (angle < 1e-4f) return LerpUnclamped(a, b, t);
+            if (angle < 1e-4f || Math.PI - angle < 1e-4f) return LerpUnclamped(a, b, t);
             float s = (float)Math.Sin(angle);
             Vector3 dir = na * (float)(Math.Sin((1 - t) * angle) / s) + nb * (float)(Math.Sin(t * angle) / s);
             return dir * Mathf.Lerp(ma, mb, t);
