@@ -139,6 +139,24 @@ public static partial class Scenes
         infoScript.okayButton = Button("InfoPopupOkButton", infoBody, 0, -0.18f, 0.25f, 0.06f, info, "ClosePopup").GetComponent<GUITexture>();
         infoScript.blackBackgroundGUI = Tex("InfoPopupDim", info.transform, 0, 0, 1, 1, -1);
 
+        // News popup: its text, picture (a button to the store link), close button, and the unread
+        // marker beside the main screen's news button.
+        var news = Obj("NewsPopup");
+        var newsBody = Obj("NewsPopupBody", news.transform).transform;
+        var newsScript = news.AddComponent<NewsBehavior>();
+        var newsButton = Button("NewsButton", r, 0.85f, 0.95f, 0.2f, 0.05f, news, "ActivateNews");
+        newsScript.newNewsGUITexture = Tex("NewsUnreadMarker", r, 0.95f, 0.97f, 0.04f, 0.02f, 3);
+        newsScript.newsGUIText = Text("NewsText", newsBody, 0.5f, 0.4f);
+        newsScript.newsGUITexture = Button("NewsPicture", newsBody, 0.5f, 0.62f, 0.6f, 0.25f, news, "ClickLink").GetComponent<GUITexture>();
+        var newsClose = Button("NewsCloseButton", newsBody, 0.5f, 0.25f, 0.3f, 0.06f, news, "Close");
+        var newsWindow = news.AddComponent<EvPopupWindow>();
+        newsWindow.buttons = new[] { newsClose, newsScript.newsGUITexture.GetComponent<EvButton>() };
+        newsWindow.switches = new EvSwitch[0];
+        newsWindow.allGUITexts = new[] { newsScript.newsGUIText };
+        newsWindow.allGUITextures = new[] { Tex("NewsBackground", newsBody, 0.5f, 0.5f, 0.8f, 0.6f, 0), newsClose.GetComponent<GUITexture>() };
+        newsWindow.vignetteBackgroundGUITexture = Tex("NewsVignette", newsBody, 0.5f, 0.5f, 1, 1, -0.5f);
+        newsWindow.popupParentTransform = newsBody;
+
         var white = Tex("WhiteBackground", null, 0.5f, 0.5f, 1, 1, 0);
         white.color = new Color(1, 1, 1, 0.8f);
 
@@ -149,7 +167,7 @@ public static partial class Scenes
         title.forestAudioSource = forest;
         title.forestAudioClip = Clip("forest");
         title.stormyForestAudioClip = Clip("stormy_forest");
-        title.allEvButtons = new[] { play, about, options, unlockables, website, facebook, twitter, goldenInfo };
+        title.allEvButtons = new[] { play, about, options, unlockables, website, facebook, twitter, goldenInfo, newsButton };
         title.allEvSwitches = new[] { rightHanded, soundFX, music };
         title.liteGUITexture = Tex("LiteBadge", null, 0.85f, 0.8f, 0.2f, 0.05f, 3);
         title.loadingScreen = Tex("LoadingScreen", null, 0.5f, 0.5f, 1, 1, 10);
@@ -175,6 +193,7 @@ public static partial class Scenes
         instructions.titleMenuScript = title;
         optionsScript.menuControllerScript = title;
         characterScript.titleMenuControlScript = title;
+        newsScript.titleScreenControllerScript = title;
         foreach (var back in root.GetComponentsInChildren(typeof(back_button_behavior)))
             ((back_button_behavior)back).menuControllerScript = title;
     }

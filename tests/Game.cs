@@ -12,9 +12,11 @@ public sealed class Game : IDisposable
     readonly string prefsFile = Path.Combine(Path.GetTempPath(), $"prefs-{Guid.NewGuid():N}.txt");
     readonly StringWriter output = new StringWriter();
 
-    public Game(bool lite = false, string prefs = null)
+    /// <summary>news: the folder the news address is mapped onto.</summary>
+    public Game(bool lite = false, string prefs = null, string news = null)
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
+        Environment.SetEnvironmentVariable("WWW_MAP", news == null ? null : "https://news.example=" + news);
         if (prefs != null) File.WriteAllText(prefsFile, prefs.Replace(" = ", "\t").Replace("; ", "\n"));
         Engine.Out = output;
         Device.Start(lite);
@@ -30,9 +32,21 @@ public sealed class Game : IDisposable
 
     public string All => output.ToString();
 
+    /// <summary>The replacement news server's folder in the checkout.</summary>
+    public static string NewsServer
+    {
+        get
+        {
+            var dir = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "stubs", "news"))) dir = Path.GetDirectoryName(dir);
+            return Path.Combine(dir, "stubs", "news");
+        }
+    }
+
     public void Dispose()
     {
         Engine.Out = Console.Out;
+        Environment.SetEnvironmentVariable("WWW_MAP", null);
         File.Delete(prefsFile);
     }
 }
