@@ -1,6 +1,7 @@
 // The device: the touch screen, keys, tilt and focus the engine's scripts read, fed from a script
 // of commands, one a line (# starts a comment), and the screen printed on request.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -114,23 +115,36 @@ public class Device
     {
         Engine.Log($"[show] scene {Engine.SceneName}");
         var active = Engine.ActiveObjects().ToList();
-        foreach (var t in active.SelectMany(g => g.GetComponents<GUIText>()).Where(t => t.OnScreen && t.material.color.a > 0))
+        foreach (var t in active.SelectMany(g => g.GetComponents<GUIText>()).Where(t => t.OnScreen && t.material.color.a > 0 && t.text != string.Empty))
             Engine.Log($"  text {t.name}: \"{OneLine(t.text)}\"");
         foreach (var t in active.SelectMany(g => g.GetComponents<GUITexture>()).Where(t => t.OnScreen && t.color.a > 0))
             Engine.Log($"  texture {t.name}");
         if (RenderSettings.skybox != null) Engine.Log($"  sky {RenderSettings.skybox.name}");
+        foreach (var (texture, alpha) in GUI.drawn)
+            Engine.Log(string.Format(CultureInfo.InvariantCulture, "  drawn {0} alpha {1:F2}", texture?.name, alpha));
         var camera = Camera.main;
-        foreach (var r in active.SelectMany(g => g.GetComponents<Renderer>()).Where(r => r.isVisible))
+        var seen = new HashSet<GameObject>();
+        foreach (var r in active.SelectMany(g => g.GetComponents<Renderer>()).Where(r => r.isVisible && r.GetComponent<ParticleSystem>() == null))
         {
-            var v = camera.WorldToViewportPoint(r.transform.position);
-            Engine.Log(string.Format(CultureInfo.InvariantCulture, "  object {0} [{1}] at {2:F2} {3:F2}", r.name, r.tag, v.x, v.y));
+            var shown = Tagged(r.gameObject);
+            if (!seen.Add(shown)) continue;
+            var v = camera.WorldToViewportPoint(shown.transform.position);
+            Engine.Log(string.Format(CultureInfo.InvariantCulture, "  object {0} [{1}] at {2:F2} {3:F2}", shown.name, shown.tag, v.x, v.y));
         }
-        foreach (var p in active.SelectMany(g => g.GetComponents<ParticleSystem>()).Where(p => p.isPlaying))
+        foreach (var p in active.SelectMany(g => g.GetComponents<ParticleSystem>()).Where(p => p.isPlaying || p.particleCount > 0))
             Engine.Log($"  particles {p.name} {p.GetComponent<Renderer>()?.material.name}");
         foreach (var l in active.SelectMany(g => g.GetComponents<Light>()).Where(l => l.enabled))
             Engine.Log(string.Format(CultureInfo.InvariantCulture, "  light {0} {1:F2}", l.name, l.intensity));
         foreach (var a in active.SelectMany(g => g.GetComponents<AudioSource>()).Where(a => a.isPlaying))
             Engine.Log($"  sound {a.name} {(a.clip ?? a.lastOneShot)?.name}{(a.mute ? " muted" : "")}");
+    }
+
+    /// <summary>A part of a tagged object stands for that object.</summary>
+    static GameObject Tagged(GameObject g)
+    {
+        for (var t = g.transform; t != null; t = t.parent)
+            if (t.gameObject.tag != "Untagged") return t.gameObject;
+        return g;
     }
 
     static void Prefs()

@@ -12,6 +12,7 @@ public static partial class Scenes
         Lite = lite;
         Engine.RegisterScene(First, BuildFirst);
         Engine.RegisterScene("title_menu", BuildTitleMenu);
+        Engine.RegisterScene("main_level", BuildMainLevel);
     }
 
     /// <summary>The entry scene: one object that loads the title menu.</summary>

@@ -109,7 +109,7 @@ namespace UnityEngine
             Time.realtimeSinceStartup < oneShotEnd;
 
         public void Play() { playing = true; paused = false; playStart = Time.realtimeSinceStartup; }
-        public void Stop() { playing = false; paused = false; }
+        public void Stop() { playing = false; paused = false; oneShotEnd = -1; }
         public void Pause() { if (playing && !paused) { pausedAt = time; paused = true; } }
         public void UnPause() { if (paused) { paused = false; time = pausedAt; } }
         public void PlayOneShot(AudioClip oneShot)
@@ -177,15 +177,32 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
+    /// <summary>Plays on waking. A system that does not loop stops after its duration, and one set
+    /// to go with it then destroys its object, as a finished burst does.</summary>
     public class ParticleSystem : Component
     {
+        public bool playOnAwake = true, loop = true, destroyWhenStopped;
+        public float duration = 1;
         [NoCopy] bool playing;
+        [NoCopy] float playStart;
         [NoCopy] public int particleCount;
         public bool isPlaying => playing;
-        public void Play() => playing = true;
+        public void Play() { playing = true; playStart = Time.time; }
         public void Stop() => playing = false;
         public void Clear() => particleCount = 0;
         public void Emit(int count) => particleCount += count;
+
+        internal override void OnAwake() { if (playOnAwake) Play(); }
+
+        internal static void Tick(IEnumerable<GameObject> active)
+        {
+            foreach (var p in active.SelectMany(g => g.components.OfType<ParticleSystem>()).ToList())
+                if (p.playing && !p.loop && Time.time - p.playStart >= p.duration)
+                {
+                    p.playing = false;
+                    if (p.destroyWhenStopped) Object.Destroy(p.gameObject);
+                }
+        }
     }
 
     public class ParticleEmitter : Component
@@ -260,7 +277,9 @@ namespace UnityEngine
     public static class GUI
     {
         public static Color color = Color.white;
-        public static Texture lastDrawn;
-        public static void DrawTexture(Rect position, Texture image) => lastDrawn = image;
+
+        /// <summary>What OnGUI drew in the last frame, with its alpha.</summary>
+        public static readonly List<(Texture texture, float alpha)> drawn = new List<(Texture, float)>();
+        public static void DrawTexture(Rect position, Texture image) => drawn.Add((image, color.a));
     }
 }

@@ -91,9 +91,9 @@ namespace UnityEngine
             Loading = true;
             try { builder(); }
             finally { Loading = false; }
-            foreach (var g in objects.ToList())
-                if (!g.destroyed && g.activeInHierarchy)
-                    foreach (var c in g.components.ToList()) RunAwake(c);
+            foreach (var c in objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components)
+                         .OrderBy(c => c.order).ToList())
+                RunAwake(c);
         }
 
         // ---- awake, messages ----
@@ -103,6 +103,7 @@ namespace UnityEngine
             if (c.awoken || c.destroyed) return;
             c.awoken = true;
             if (c is MonoBehaviour b) Call(b, "Awake");
+            else c.OnAwake();
         }
 
         internal static void AwakeHierarchy(GameObject g)
@@ -366,7 +367,9 @@ namespace UnityEngine
                 if (!b.destroyed && b.started && b.enabled && b.gameObject.activeInHierarchy)
                     Call(b, "Update");
             RunCoroutines();
+            ParticleSystem.Tick(ActiveObjects());
             Renderer.UpdateVisibility(ActiveObjects());
+            GUI.drawn.Clear();
             foreach (var b in Behaviours())
                 if (!b.destroyed && b.started && b.enabled && b.gameObject.activeInHierarchy && HasMethod(b, "OnGUI"))
                     Call(b, "OnGUI");

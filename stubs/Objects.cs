@@ -150,6 +150,7 @@ namespace UnityEngine
         [NoCopy] internal bool awoken;
         public GameObject gameObject => gameObjectValue;
         internal virtual void OnCopied() { }
+        internal virtual void OnAwake() { }
         public Transform transform => gameObjectValue.transform;
         public override string name { get => gameObjectValue?.name; set => gameObjectValue.name = value; }
         public string tag { get => gameObjectValue.tag; set => gameObjectValue.tag = value; }

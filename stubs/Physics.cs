@@ -109,7 +109,7 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static readonly List<(Collider, Collider)> touching = new List<(Collider, Collider)>();
 
         internal static void Reset() => touching.Clear();
 
@@ -124,22 +124,23 @@ namespace UnityEngine
                 if (body.useGravity) body.velocity += gravity * Time.deltaTime;
                 body.transform.position += body.velocity * Time.deltaTime;
             }
-            var colliders = active.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
-            var now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < colliders.Count; i++)
-                for (int j = i + 1; j < colliders.Count; j++)
+            var colliders = active.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled)
+                .Select(c => (collider: c, bounds: c.bounds, body: c.attachedRigidbody != null)).ToList();
+            var now = new List<(Collider, Collider)>();
+            foreach (var a in colliders.Where(c => c.body))
+                foreach (var b in colliders)
                 {
-                    Collider a = colliders[i], b = colliders[j];
-                    if (a.gameObject == b.gameObject) continue;
-                    if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
-                    if (a.bounds.Intersects(b.bounds)) now.Add((a, b));
+                    if (a.collider.gameObject == b.collider.gameObject || !a.bounds.Intersects(b.bounds)) continue;
+                    if (b.body && b.collider.order < a.collider.order) continue;
+                    now.Add((a.collider, b.collider));
                 }
             foreach (var pair in now)
                 Tell(pair, touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
-            foreach (var pair in touching.Where(p => !now.Contains(p)).ToList())
+            var current = new HashSet<(Collider, Collider)>(now);
+            foreach (var pair in touching.Where(p => !current.Contains(p)).ToList())
                 if (Live(pair.Item1) && Live(pair.Item2)) Tell(pair, "OnTriggerExit");
             touching.Clear();
-            touching.UnionWith(now);
+            touching.AddRange(now);
         }
 
         static void Tell((Collider a, Collider b) pair, string message)

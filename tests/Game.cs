@@ -32,6 +32,19 @@ public sealed class Game : IDisposable
 
     public string All => output.ToString();
 
+    /// <summary>A returning player with sound and music on, who taps Play and waits for the level
+    /// to finish loading.</summary>
+    public static Game Level(string prefs = "", bool lite = false)
+    {
+        var game = new Game(lite, "string\tversion = 1.5.0; int\tplayed_before = 1; int\tsound_effects_on = 1; int\tmusic_on = 1" +
+            (prefs == "" ? "" : "; " + prefs));
+        game.Run("wait 1; tap PlayButton; wait 0.5");
+        if (Engine.SceneName != "main_level") game.Run("tap Character1Button; wait 0.5");
+        return game;
+    }
+
+    public static T Script<T>(string objectName) where T : class => GameObject.Find(objectName).GetComponent(typeof(T)) as T;
+
     /// <summary>The replacement news server's folder in the checkout.</summary>
     public static string NewsServer
     {
