@@ -168,6 +168,66 @@ public static partial class Scenes
         return player;
     }
 
+    /// <summary>An enemy on the trunk: its script, a branchController_Script, and the part the
+    /// player touches, tagged Enemy, at local z = 5.</summary>
+    static Obstacle Enemy(string name, float minimumHeight, bool betweenBranches, float spacing)
+    {
+        var g = Prefab(name);
+        var branch = g.AddComponent<branchController_Script>();
+        var body = Obj(name + "Body", g.transform, 0, 0, 5);
+        body.tag = "Enemy";
+        Mesh(body, name.ToLowerInvariant());
+        Box(body, Vector3.zero, new Vector3(2, 2, 2));
+        body.AddComponent<enemyColliderScript>().parentGameObject = g;
+        var sound = Sound(name + "Sound", g.transform, AudioSourceTypes.SoundEffect, Clip(name.ToLowerInvariant()));
+        switch (name)
+        {
+            case "Snake":
+                var snake = g.AddComponent<snake_controller_script>();
+                snake.snakeAnimation = body.AddComponent<Animator>();
+                snake.snakeAnimationTransform = body.transform;
+                snake.branchScript = branch;
+                break;
+            case "FlyingBird":
+                var bird = g.AddComponent<flying_bird_controller_script>();
+                bird.audioSource = sound;
+                bird.birdAnimation = body.AddComponent<Animator>();
+                bird.birdAnimationTransform = body.transform;
+                bird.branchScript = branch;
+                break;
+            case "BlackBird":
+                var black = g.AddComponent<flying_black_bird_controller_script>();
+                black.audioSource = sound;
+                black.birdAnimation = body.AddComponent<Animator>();
+                black.birdAnimationTransform = body.transform;
+                black.branchScript = branch;
+                break;
+            case "BeesNest":
+                var bees = g.AddComponent<beesNestBehavior>();
+                bees.audioSource = sound;
+                bees.beePlanesTransform = new[] { Obj("Bees1", body.transform).transform, Obj("Bees2", body.transform).transform };
+                break;
+            case "BirdInNest":
+                var nest = g.AddComponent<BirdinNestBehavior>();
+                nest.audioSource = sound;
+                nest.audioClips = new[] { Clip("squawk1"), Clip("squawk2") };
+                nest.birdAnimation = body.AddComponent<Animator>();
+                nest.branchControlScript = branch;
+                nest.birdTransform = body.transform;
+                var range = Obj("NestRange", g.transform, 0, 0, 5);
+                Box(range, Vector3.zero, new Vector3(16, 16, 16));
+                range.AddComponent<BirdinNestRangeTriggerBehavior>().birdInNestScript = nest;
+                break;
+            case "Grasshopper":
+                var hopper = g.AddComponent<GrasshopperOnBranchBehavior>();
+                hopper.grasshopperAnimation = body.AddComponent<Animation>();
+                hopper.branchControlScript = branch;
+                hopper.grasshopperTransform = body.transform;
+                break;
+        }
+        return new Obstacle { name = name, minimumHeight = minimumHeight, enemyObject = g, createBetweenBranches = betweenBranches, spacingRequired = spacing };
+    }
+
     static void BuildMainLevel()
     {
         // The camera first: the level reads it when it wakes.
@@ -352,7 +412,11 @@ public static partial class Scenes
         }
         breaking.AddComponent<breakingPlatform_Behavior>().plankRigidbody = planks;
         level.breakingPlatforms = new[] { breaking };
-        level.obstacle = new Obstacle[0];
+        level.obstacle = new[]
+        {
+            Enemy("BeesNest", 30, false, 0), Enemy("Snake", 50, false, 0), Enemy("Grasshopper", 100, false, 0),
+            Enemy("FlyingBird", 150, true, 0), Enemy("BirdInNest", 200, false, 20), Enemy("BlackBird", 300, true, 40),
+        };
 
         var nut = Prefab("Nut");
         nut.tag = "Nut";

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop: not the engine itself, but the part of it that the
 // start drives. It keeps the one world of objects, loads scenes through the builders the start
-// registers, runs frames in the engine's order (physics triggers, Start, Update, coroutines,
+// registers, runs frames in the engine's order (Start, physics triggers, Start, Update, coroutines,
 // visibility messages, OnGUI, deferred Destroy and scene load) and prints what the engine's
 // console would.
 using System;
@@ -352,17 +352,25 @@ namespace UnityEngine
 
         // ---- frames ----
 
-        /// <summary>One frame of 1/60 s of real time, in the engine's order.</summary>
-        public static void Frame()
+        /// <summary>Start, once, for every behaviour that has not had it: those made in the last frame
+        /// before the triggers, those made by a trigger before Update.</summary>
+        static void RunStarts()
         {
-            Time.Advance();
-            Physics.Step();
             foreach (var b in Behaviours())
                 if (!b.destroyed && !b.started && b.awoken && b.enabled && b.gameObject.activeInHierarchy)
                 {
                     b.started = true;
                     Call(b, "Start");
                 }
+        }
+
+        /// <summary>One frame of 1/60 s of real time, in the engine's order.</summary>
+        public static void Frame()
+        {
+            Time.Advance();
+            RunStarts();
+            Physics.Step();
+            RunStarts();
             foreach (var b in Behaviours())
                 if (!b.destroyed && b.started && b.enabled && b.gameObject.activeInHierarchy)
                     Call(b, "Update");

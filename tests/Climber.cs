@@ -47,11 +47,14 @@ public static class Climber
             var script = player.GetComponent<_playerControl_Script>();
             float y = player.transform.position.y, velocity = script.GetYVelocity();
             float peak = y + Mathf.Max(velocity, 0) * velocity / 90f;
-            var target = Engine.ActiveObjects()
+            var active = Engine.ActiveObjects();
+            var enemies = active.Where(g => g.tag == "Enemy").Select(g => g.transform.position).ToList();
+            bool Clear(Vector3 p) => !enemies.Any(e => e.y > y - 3 && e.y < p.y + 12 && System.Math.Abs(Difference(Angle(e), Angle(p))) < 20);
+            var target = active
                 .Where(g => (g.tag == "Branch" || g.tag == "Platform") && g.GetComponent<BoxCollider>() != null)
                 .Select(g => g.transform.position)
                 .Where(p => p.y > script.GetLastHitPosition().y + 0.5f && p.y < peak - 0.5f)
-                .OrderBy(p => p.y).Cast<Vector3?>().FirstOrDefault();
+                .OrderBy(p => Clear(p) ? 0 : 1).ThenBy(p => p.y).Cast<Vector3?>().FirstOrDefault();
             float tilt = 0;
             if (target.HasValue)
             {
