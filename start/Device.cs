@@ -135,6 +135,8 @@ public class Device
             Engine.Log($"  particles {p.name} {p.GetComponent<Renderer>()?.material.name}");
         foreach (var l in active.SelectMany(g => g.GetComponents<Light>()).Where(l => l.enabled))
             Engine.Log(string.Format(CultureInfo.InvariantCulture, "  light {0} {1:F2}", l.name, l.intensity));
+        if (AudioListener.pause) Engine.Log("  audio paused");
+        if (AudioListener.volume <= 0) Engine.Log("  audio silent");
         foreach (var a in active.SelectMany(g => g.GetComponents<AudioSource>()).Where(a => a.isPlaying))
             Engine.Log($"  sound {a.name} {(a.clip ?? a.lastOneShot)?.name}{(a.mute ? " muted" : "")}");
     }
