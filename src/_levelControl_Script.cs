@@ -550,6 +550,13 @@ public class _levelControl_Script : MonoBehaviour {
 			// Two sections, from -40 to 40, cover the ground below and around the start.
 			CreateTree (levelTheme [currentTheme], 0);
 			
+			// A lite run ends at the tree top, dressed in the theme's bark and lite leaves.
+			if (liteVersion) {
+				GameObject treeTop = (GameObject)Instantiate (liteTreeTop, new Vector3 (0, liteTopHeight, 0), Quaternion.identity);
+				((tree_top_for_lite_version_behavior)treeTop.GetComponent (typeof(tree_top_for_lite_version_behavior))).SetMaterials (
+					levelTheme [currentTheme].treeSectionMaterial [0], levelTheme [currentTheme].liteTreeTopLeafMaterial);
+			}
+			
 			//set gui text
 			onScreenGUIScript.SetHeight (0);
 			onScreenGUIScript.SetNuts (0);

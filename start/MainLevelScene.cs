@@ -535,6 +535,15 @@ public static partial class Scenes
                 themeSkybox = Mat("Skybox_" + n),
             };
         }
+        var treeTop = Prefab("LiteTreeTop");
+        treeTop.tag = "LiteTreeTop";
+        Box(treeTop, Vector3.zero, new Vector3(30, 2, 30));
+        var treeTopScript = treeTop.AddComponent<tree_top_for_lite_version_behavior>();
+        treeTopScript.trunkObject = Obj("TreeTopTrunk", treeTop.transform);
+        Mesh(treeTopScript.trunkObject, "tree_top_trunk");
+        treeTopScript.leavesObject = Obj("TreeTopLeaves", treeTop.transform, 0, 4, 0);
+        Mesh(treeTopScript.leavesObject, "tree_top_leaves");
+        level.liteTreeTop = treeTop;
         level.mainChar = PlayerPrefab(levelObject);
 
         removalScript.levelControlScript = level;

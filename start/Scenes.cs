@@ -13,6 +13,8 @@ public static partial class Scenes
         Engine.RegisterScene(First, BuildFirst);
         Engine.RegisterScene("title_menu", BuildTitleMenu);
         Engine.RegisterScene("main_level", BuildMainLevel);
+        Engine.RegisterScene("lite_end_screen", BuildLiteEndScreen);
+        Engine.RegisterScene("buy_screen", BuildBuyScreen);
     }
 
     /// <summary>The entry scene: one object that loads the title menu.</summary>
