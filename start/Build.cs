@@ -79,6 +79,30 @@ public static partial class Scenes
         return g.AddComponent<ParticleSystem>();
     }
 
+    /// <summary>The main light, the lightning light and the thunder, relit by each theme.</summary>
+    static ThunderAudioSourceController ThemeLights(bool titleScreen)
+    {
+        var mainLight = Obj("MainLight").AddComponent<Light>();
+        var lightningObject = Obj("LightningLight");
+        lightningObject.AddComponent<Light>();
+        var thunderObject = Obj("Thunder");
+        thunderObject.AddComponent<AudioSource>();
+        var thunder = thunderObject.AddComponent<ThunderAudioSourceController>();
+        thunder.thunderSFXClips = new[] { Clip("thunder1"), Clip("thunder2") };
+        thunderObject.AddComponent<audioSourceVolumeController>().audioType = AudioSourceTypes.SoundEffect;
+        var lights = Obj("ThemeLights").AddComponent<ThemeLightController>();
+        lights.mainLightControl = mainLight;
+        lights.lightningLightObject = lightningObject;
+        lights.titleScreen = titleScreen;
+        lights.fillColor = new Color(0.4f, 0.4f, 0.5f);
+        lights.fillIntensity = 0.5f;
+        lights.lightningColor = Color.white;
+        lights.lightningIntensity = 2;
+        lights.ambientStormLight = new Color(0.1f, 0.1f, 0.15f);
+        lights.thunderAudioController = thunder;
+        return thunder;
+    }
+
     static Camera MainCamera(float x, float y, float z)
     {
         var g = Obj("Main Camera", null, x, y, z);

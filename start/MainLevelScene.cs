@@ -336,23 +336,7 @@ public static partial class Scenes
         end.continueButton = LevelButton("ContinueButton", e, 0.5f, 0.22f, endObject, "LoadBuyScreen");
 
         // Lights, thunder, sound and the weather.
-        var mainLight = Obj("MainLight").AddComponent<Light>();
-        var lightningObject = Obj("LightningLight");
-        lightningObject.AddComponent<Light>();
-        var thunderObject = Obj("Thunder");
-        thunderObject.AddComponent<AudioSource>();
-        var thunder = thunderObject.AddComponent<ThunderAudioSourceController>();
-        thunder.thunderSFXClips = new[] { Clip("thunder1"), Clip("thunder2") };
-        thunderObject.AddComponent<audioSourceVolumeController>().audioType = AudioSourceTypes.SoundEffect;
-        var lights = Obj("ThemeLights").AddComponent<ThemeLightController>();
-        lights.mainLightControl = mainLight;
-        lights.lightningLightObject = lightningObject;
-        lights.fillColor = new Color(0.4f, 0.4f, 0.5f);
-        lights.fillIntensity = 0.5f;
-        lights.lightningColor = Color.white;
-        lights.lightningIntensity = 2;
-        lights.ambientStormLight = new Color(0.1f, 0.1f, 0.15f);
-        lights.thunderAudioController = thunder;
+        var thunder = ThemeLights(false);
 
         var level = levelObject.AddComponent<_levelControl_Script>();
         level.mainCamera = camera;

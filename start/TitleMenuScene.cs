@@ -12,24 +12,7 @@ public static partial class Scenes
         MainCamera(0, 0, -10);
 
         // Lights and thunder come first: the title menu's first theme broadcast already relights them.
-        var mainLight = Obj("MainLight").AddComponent<Light>();
-        var lightningObject = Obj("LightningLight");
-        lightningObject.AddComponent<Light>();
-        var thunderObject = Obj("Thunder");
-        thunderObject.AddComponent<AudioSource>();
-        var thunder = thunderObject.AddComponent<ThunderAudioSourceController>();
-        thunder.thunderSFXClips = new[] { Clip("thunder1"), Clip("thunder2") };
-        thunderObject.AddComponent<audioSourceVolumeController>().audioType = AudioSourceTypes.SoundEffect;
-        var lights = Obj("ThemeLights").AddComponent<ThemeLightController>();
-        lights.mainLightControl = mainLight;
-        lights.lightningLightObject = lightningObject;
-        lights.titleScreen = true;
-        lights.fillColor = new Color(0.4f, 0.4f, 0.5f);
-        lights.fillIntensity = 0.5f;
-        lights.lightningColor = Color.white;
-        lights.lightningIntensity = 2;
-        lights.ambientStormLight = new Color(0.1f, 0.1f, 0.15f);
-        lights.thunderAudioController = thunder;
+        ThemeLights(true);
 
         var forest = Sound("ForestSound", null, AudioSourceTypes.SoundEffect);
         forest.loop = true;

@@ -18,7 +18,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(string name) : base(name) { }
-        public Texture2D(int width, int height) : base("texture") { }
     }
 
     public class Material : Object
@@ -75,7 +74,6 @@ namespace UnityEngine
     public class GUIText : GUIElement
     {
         public string text = string.Empty;
-        public int fontSize;
         internal override Vector3 Size => Vector3.zero;
         [NoCopy] Material own;
 
@@ -96,7 +94,6 @@ namespace UnityEngine
         public float volume = 1, pitch = 1;
         [NoCopy] bool playing, paused;
         [NoCopy] float playStart, pausedAt, oneShotEnd = -1;
-        [NoCopy] public int oneShots;
         [NoCopy] public AudioClip lastOneShot;
 
         public float time
@@ -111,14 +108,11 @@ namespace UnityEngine
         public void Play() { playing = true; paused = false; playStart = Time.realtimeSinceStartup; }
         public void Stop() { playing = false; paused = false; oneShotEnd = -1; }
         public void Pause() { if (playing && !paused) { pausedAt = time; paused = true; } }
-        public void UnPause() { if (paused) { paused = false; time = pausedAt; } }
         public void PlayOneShot(AudioClip oneShot)
         {
-            oneShots++;
             lastOneShot = oneShot;
             oneShotEnd = Time.realtimeSinceStartup + (oneShot?.length ?? 0);
         }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) => PlayOneShot(oneShot);
     }
 
     public class AudioListener : Behaviour
@@ -135,12 +129,6 @@ namespace UnityEngine
         [NoCopy] bool instanced;
 
         public bool isVisible => visible;
-
-        public Material sharedMaterial
-        {
-            get => shared.FirstOrDefault();
-            set { shared = new[] { value }; instanced = false; }
-        }
 
         /// <summary>The first use gives this renderer its own copies, as the engine does.</summary>
         public Material[] materials
@@ -174,8 +162,6 @@ namespace UnityEngine
                 }
         }
     }
-
-    public class MeshRenderer : Renderer { }
 
     /// <summary>Plays on waking. A system that does not loop stops after its duration, and one set
     /// to go with it then destroys its object, as a finished burst does.</summary>
@@ -235,7 +221,6 @@ namespace UnityEngine
     public class AnimationState
     {
         public float normalizedTime;
-        public float speed = 1;
     }
 
     public class Animation : Behaviour

@@ -242,7 +242,7 @@ namespace UnityEngine
         static GameObject CopyHierarchy(GameObject from, Transform parent, Dictionary<Object, Object> map)
         {
             var to = new GameObject(parent == null ? from.name + "(Clone)" : from.name)
-            { tag = from.tag, layer = from.layer, activeSelfValue = from.activeSelfValue };
+            { tag = from.tag, activeSelfValue = from.activeSelfValue };
             map[from] = to;
             map[from.transform] = to.transform;
             if (parent != null)
@@ -290,11 +290,6 @@ namespace UnityEngine
             coroutines.Add(co);
             Step(co);
             return co;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (var co in coroutines.Where(c => c.owner == (object)owner)) co.done = true;
         }
 
         sealed class NextFrame { public int frame; }
@@ -436,7 +431,6 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen

@@ -4,17 +4,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Moved = 1, Ended = 3 }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
     }
 
-    public enum KeyCode { None = 0, Space = 32, Escape = 27 }
+    public enum KeyCode { Space = 32, Escape = 27 }
 
     public static class Input
     {
@@ -35,7 +33,7 @@ namespace UnityEngine
 
         /// <summary>For the next frame only.</summary>
         public static void SetTouch(Vector2 position, TouchPhase phase) =>
-            touches.Add(new Touch { fingerId = 0, position = position, phase = phase });
+            touches.Add(new Touch { position = position, phase = phase });
 
         /// <summary>down: the button goes down this frame; up: it comes up this frame.</summary>
         public static void SetMouse(Vector3 position, bool down, bool up)

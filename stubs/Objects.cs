@@ -38,8 +38,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
             Engine.Instantiate(original, position, rotation, true);
         public static Object Instantiate(Object original) => Engine.Instantiate(original, default, default, false);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Engine.Instantiate(original, position, rotation, true);
 
         /// <summary>Active objects only; the array's element type is the one asked for.</summary>
         public static Object[] FindObjectsOfType(Type type)
@@ -60,7 +58,6 @@ namespace UnityEngine
         [NoCopy] internal bool activeSelfValue = true;
         [NoCopy] internal int order;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -139,7 +136,6 @@ namespace UnityEngine
         }
         static string Path(GameObject g) => g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name;
         public static GameObject FindWithTag(string tag) => Engine.ActiveObjects().FirstOrDefault(g => g.tag == tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.ActiveObjects().Where(g => g.tag == tag).ToArray();
     }
 
@@ -181,11 +177,9 @@ namespace UnityEngine
         [NoCopy] internal bool started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
-        public static void print(object message) => Debug.Log(message);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NoCopy] internal Transform parentValue;
         [NoCopy] internal readonly List<Transform> children = new List<Transform>();
@@ -210,7 +204,6 @@ namespace UnityEngine
 
         public int childCount => children.Count(c => !c.gameObject.destroyed);
         public Transform GetChild(int index) => children.Where(c => !c.gameObject.destroyed).ElementAt(index);
-        public IEnumerator GetEnumerator() => children.Where(c => !c.gameObject.destroyed).ToList().GetEnumerator();
 
         public Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
 
@@ -226,9 +219,6 @@ namespace UnityEngine
             set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
@@ -247,7 +237,6 @@ namespace UnityEngine
         }
 
         public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
-        public void LookAt(Transform target) => LookAt(target.position);
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

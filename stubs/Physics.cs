@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public Vector3 min, max;
         public Bounds(Vector3 min, Vector3 max) { this.min = min; this.max = max; }
-        public Vector3 center => (min + max) / 2;
         public bool Intersects(Bounds o) =>
             min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
     }
@@ -19,9 +18,8 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger = true;
         public abstract Bounds bounds { get; }
-        public Rigidbody attachedRigidbody
+        internal Rigidbody attachedRigidbody
         {
             get
             {
@@ -50,7 +48,7 @@ namespace UnityEngine
                 {
                     var corner = center + Vector3.Scale(size / 2, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
                     var p = transform.TransformPoint(corner);
-                    min = new Vector3(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y), Mathf.Min(min.z, p.z));
+                    min = new Vector3(System.Math.Min(min.x, p.x), System.Math.Min(min.y, p.y), System.Math.Min(min.z, p.z));
                     max = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y), Mathf.Max(max.z, p.z));
                 }
                 return new Bounds(min, max);
@@ -76,35 +74,24 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { VelocityChange = 2 }
 
     public class Rigidbody : Component
     {
         public bool isKinematic;
         public bool useGravity = true;
         public Vector3 velocity;
-        public float mass = 1;
 
+        /// <summary>Only a change of velocity is asked for.</summary>
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (mode == ForceMode.VelocityChange) velocity += force;
-            else if (mode == ForceMode.Impulse) velocity += force / mass;
-            else velocity += force * Time.deltaTime / (mode == ForceMode.Force ? mass : 1);
         }
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
     }
 
-    public struct RaycastHit
-    {
-        public Vector3 point;
-        public Collider collider;
-    }
+    public struct RaycastHit { }
 
-    public struct LayerMask
-    {
-        public int value;
-        public static implicit operator int(LayerMask m) => m.value;
-    }
+    public struct LayerMask { }
 
     public static class Physics
     {
