@@ -43,7 +43,7 @@ public class breakingPlatform_Behavior : MonoBehaviour {
 		
 		// Without its collider the platform cannot be landed on a second time.
 		colliderComponent = GetComponent<Collider>();
-		if(colliderComponent) colliderComponent.enabled = false;
+		colliderComponent.enabled = false;
 	}
 
 	public virtual void Update () {

@@ -392,7 +392,7 @@ public static partial class Scenes
         {
             var plank = Obj("Plank" + (i + 1), breaking.transform, i - 1, 0, 5);
             Mesh(plank, "plank");
-            planks[i] = plank.AddComponent<Rigidbody>();
+            planks[i] = Body(plank, true);
         }
         breaking.AddComponent<breakingPlatform_Behavior>().plankRigidbody = planks;
         level.breakingPlatforms = new[] { breaking };

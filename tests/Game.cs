@@ -12,11 +12,13 @@ public sealed class Game : IDisposable
     readonly string prefsFile = Path.Combine(Path.GetTempPath(), $"prefs-{Guid.NewGuid():N}.txt");
     readonly StringWriter output = new StringWriter();
 
-    /// <summary>news: the folder the news address is mapped onto.</summary>
+    /// <summary>news: the folder the news address is mapped onto, so that no test reaches the
+    /// network.</summary>
     public Game(bool lite = false, string prefs = null, string news = null)
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
-        Environment.SetEnvironmentVariable("WWW_MAP", news == null ? null : "https://news.example=" + news);
+        // Without a news folder of its own, a game reads its news from one that is not there.
+        Environment.SetEnvironmentVariable("WWW_MAP", "https://news.example=" + (news ?? Path.Combine(Path.GetTempPath(), "no-news-server")));
         if (prefs != null) File.WriteAllText(prefsFile, prefs.Replace(" = ", "\t").Replace("; ", "\n"));
         Engine.Out = output;
         Device.Start(lite);
