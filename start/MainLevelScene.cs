@@ -115,7 +115,7 @@ public static partial class Scenes
         return g;
     }
 
-    static GameObject PlayerPrefab(GameObject level)
+    static GameObject PlayerPrefab()
     {
         var player = Prefab("Player");
         player.tag = "Player";
@@ -528,7 +528,7 @@ public static partial class Scenes
         treeTopScript.leavesObject = Obj("TreeTopLeaves", treeTop.transform, 0, 4, 0);
         Mesh(treeTopScript.leavesObject, "tree_top_leaves");
         level.liteTreeTop = treeTop;
-        level.mainChar = PlayerPrefab(levelObject);
+        level.mainChar = PlayerPrefab();
 
         removalScript.levelControlScript = level;
         hud.levelControlScript = level;

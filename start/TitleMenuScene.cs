@@ -62,7 +62,6 @@ public static partial class Scenes
         optionsScript.soundFXSwitchGUITexture = soundFX.GetComponent<GUITexture>();
         optionsScript.musicSwitchGUITexture = music.GetComponent<GUITexture>();
         optionsScript.rightHandedDescText = Text("RightHandedText", r, 0.3f, -0.3f);
-        optionsScript.menuControllerScript = null;
 
         // Instructions screen, to the right.
         Text("InstructionsText", r, 1.5f, 0.6f, "Tilt to turn around the trunk. Land on branches to climb.");

@@ -2,6 +2,7 @@
 // commands, and everything the start printed.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -46,6 +47,19 @@ public sealed class Game : IDisposable
     }
 
     public static T Script<T>(string objectName) where T : class => GameObject.Find(objectName).GetComponent(typeof(T)) as T;
+
+    public static _playerControl_Script Player => GameObject.FindWithTag("Player")?.GetComponent<_playerControl_Script>();
+    public static _levelControl_Script LevelControl => Script<_levelControl_Script>("__LevelControl");
+
+    /// <summary>Every announcement read so far by Listen, in order, each once.</summary>
+    public readonly System.Collections.Generic.List<string> Announced = new System.Collections.Generic.List<string>();
+
+    /// <summary>Reads the announcements on screen now, as a player watching each frame would.</summary>
+    public void Listen()
+    {
+        foreach (var text in Engine.ActiveObjects().Where(g => g.name == "Announcement(Clone)").Select(g => g.GetComponent<GUIText>().text))
+            if (!Announced.Contains(text)) Announced.Add(text);
+    }
 
     /// <summary>The replacement news server's folder in the checkout.</summary>
     public static string NewsServer

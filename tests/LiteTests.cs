@@ -1,10 +1,9 @@
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class LiteTests
 {
-    static GameObject Player => GameObject.FindWithTag("Player");
-
     /// <summary>A lite run that has ended on the end screen.</summary>
     static Game LiteRunEnded()
     {
@@ -28,7 +27,7 @@ public class LiteTests
         Climber.Climb(3);
         top.transform.position = Player.transform.position;
         game.Run("wait 0.02");
-        Assert.Equal(Game.Script<_levelControl_Script>("__LevelControl").GetPlayerMaxHeight(), PlayerPrefs.GetFloat("high_score"));
+        Assert.Equal(LevelControl.GetPlayerMaxHeight(), PlayerPrefs.GetFloat("high_score"));
         Assert.Equal(1, PlayerPrefs.GetInt("just_finished_level"));
         var fading = game.Run("wait 1.2; show");
         Assert.Contains("drawn white alpha 1.00", fading);

@@ -1,10 +1,9 @@
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class MainLevelRuleTests
 {
-    static _playerControl_Script Player => GameObject.FindWithTag("Player").GetComponent<_playerControl_Script>();
-
     [Fact]
     public void SteeringHasADeadZoneAndAveragesOverWindows()
     {
@@ -43,9 +42,8 @@ public class MainLevelRuleTests
     public void EndScreenListsFourUnlocksThenAndMore()
     {
         using var game = Game.Level();
-        var level = Game.Script<_levelControl_Script>("__LevelControl");
-        for (int i = 1; i <= 6; i++) level.AddEndScreenUnlockedItemsText("Item " + i);
-        level.DoEndScreen();
+        for (int i = 1; i <= 6; i++) LevelControl.AddEndScreenUnlockedItemsText("Item " + i);
+        LevelControl.DoEndScreen();
         Assert.Equal("Item 1\nItem 2\nItem 3\nItem 4\n...And More!\n",
             GameObject.Find("EndUnlockedValue").GetComponent<GUIText>().text);
     }

@@ -2,19 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class MainLevelTests
 {
-    static _playerControl_Script Player => GameObject.FindWithTag("Player")?.GetComponent<_playerControl_Script>();
-    static _levelControl_Script Level => Game.Script<_levelControl_Script>("__LevelControl");
-
-    static List<string> Announcements = new List<string>();
-    static void Listen()
-    {
-        foreach (var text in Engine.ActiveObjects().Where(g => g.name == "Announcement(Clone)").Select(g => g.GetComponent<GUIText>().text))
-            if (!Announcements.Contains(text)) Announcements.Add(text);
-    }
-
     [Fact]
     public void LevelStartsBehindTheLoadingScreenThenFadesInWithMusic()
     {
@@ -59,7 +50,7 @@ public class MainLevelTests
         var firstTrunk = Engine.ActiveObjects().First(g => g.tag == "Trunk" && g.transform.position.y == -40);
 
         Climber.Climb(40);
-        float height = Level.GetPlayerMaxHeight();
+        float height = LevelControl.GetPlayerMaxHeight();
         Assert.True(height > 80, $"climbed only to {height}");
         Assert.Contains($"<color=#62aaffff>{Mathf.RoundToInt(height)}</color>", game.Run("show"));
         Assert.False(firstTrunk);
@@ -98,8 +89,8 @@ public class MainLevelTests
     {
         using var game = Game.Level();
         while (Player.GetYVelocity() < 0 || Player.transform.position.y < 5) Engine.Frame();
-        var breaking = (GameObject)Object.Instantiate(Level.breakingPlatforms[0], new Vector3(0, 4, 6), Quaternion.identity);
-        var moving = (GameObject)Object.Instantiate(Level.movingPlatforms[0], new Vector3(0, 300, 6), Quaternion.identity);
+        var breaking = (GameObject)Object.Instantiate(LevelControl.breakingPlatforms[0], new Vector3(0, 4, 6), Quaternion.identity);
+        var moving = (GameObject)Object.Instantiate(LevelControl.movingPlatforms[0], new Vector3(0, 300, 6), Quaternion.identity);
         game.Run("wait 0.1");
         float movingY = moving.transform.position.y;
 
@@ -125,7 +116,7 @@ public class MainLevelTests
             var text = GameObject.Find("PowerupLength").GetComponent<GUIText>();
             if (text.enabled) powerupTexts.Add(text.text);
         });
-        int nuts = Level.GetNumNuts();
+        int nuts = LevelControl.GetNumNuts();
         Assert.True(nuts > 0 && nuts % 2 == 0, $"{nuts} nuts");
         Assert.Contains(powerupTexts, t => t.EndsWith("%\nPower-up"));
         Assert.Contains($"<color=#62aaffff>{nuts}</color>", game.Run("show"));
@@ -135,13 +126,12 @@ public class MainLevelTests
     public void GoldenNutIsSavedAnnouncedAndReplacedHigher()
     {
         using var game = Game.Level();
-        Announcements.Clear();
         var golden = GameObject.FindWithTag("Golden_Nut");
         golden.transform.position = Player.transform.position;
         float height = golden.transform.position.y;
-        for (int i = 0; i < 30; i++) { Engine.Frame(); Listen(); }
+        for (int i = 0; i < 30; i++) { Engine.Frame(); game.Listen(); }
         Assert.Equal(1, PlayerPrefs.GetInt("golden_nuts"));
-        Assert.Contains("Golden Nut\nCollected!", Announcements);
+        Assert.Contains("Golden Nut\nCollected!", game.Announced);
         Assert.False(golden);
         Assert.True(GameObject.FindWithTag("Golden_Nut").transform.position.y > height + 240);
     }
@@ -155,8 +145,8 @@ public class MainLevelTests
         Climber.Climb(15);
         Climber.Fall(20);
         Assert.Null(Player);
-        float height = Level.GetPlayerMaxHeight();
-        int nuts = Level.GetNumNuts();
+        float height = LevelControl.GetPlayerMaxHeight();
+        int nuts = LevelControl.GetNumNuts();
 
         var end = game.Run("wait 0.1; show");
         Assert.Contains("texture GameOverText", end);
@@ -194,12 +184,16 @@ public class MainLevelTests
     public void HighScoreRingAnnouncesTheNewRecordOnce()
     {
         using var game = Game.Level("float\thigh_score = 45");
-        Announcements.Clear();
         Assert.Contains(Engine.ActiveObjects(), g => g.name == "HighScoreRing(Clone)" && g.transform.position.y == 45);
-        Climber.Climb(40, Listen);
-        Assert.True(Level.GetPlayerMaxHeight() > 60);
-        Assert.Single(Announcements, a => a == "New High Score!!!");
-        Assert.Contains(Engine.AllObjects(), g => g.name == "FireworksRing(Clone)" || Announcements.Count > 0);
+        bool fireworks = false;
+        Climber.Climb(40, () =>
+        {
+            game.Listen();
+            fireworks |= Engine.ActiveObjects().Any(g => g.name == "FireworksRing(Clone)");
+        });
+        Assert.True(LevelControl.GetPlayerMaxHeight() > 60);
+        Assert.Single(game.Announced, a => a == "New High Score!!!");
+        Assert.True(fireworks);
 
         using var low = Game.Level("float\thigh_score = 40");
         Assert.DoesNotContain(Engine.ActiveObjects(), g => g.name == "HighScoreRing(Clone)");

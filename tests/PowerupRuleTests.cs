@@ -2,17 +2,16 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class PowerupRuleTests
 {
-    static _levelControl_Script Level => Game.Script<_levelControl_Script>("__LevelControl");
-
     static object Private(string field) =>
-        typeof(_levelControl_Script).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Level);
+        typeof(_levelControl_Script).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(LevelControl);
 
     static string[] SpecialNutModes()
     {
-        Level.GenerateBranches(Level.levelTheme[0], 1500);
+        LevelControl.GenerateBranches(LevelControl.levelTheme[0], 1500);
         return Engine.AllObjects().Select(g => g.GetComponent<nutBehavior_Script>()).Where(n => n != null && n.gameObject.activeSelf)
             .Select(n => n.GetSpecialMode()).Where(m => m != "").Distinct().ToArray();
     }

@@ -1,11 +1,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class PowerupTests
 {
-    static _playerControl_Script Player => GameObject.FindWithTag("Player")?.GetComponent<_playerControl_Script>();
-    static _levelControl_Script Level => Game.Script<_levelControl_Script>("__LevelControl");
     static powerupButton_Behavior Button => Game.Script<powerupButton_Behavior>("Powerup_Button");
 
     /// <summary>Puts a piece from the level's own prefabs in the player's way.</summary>
@@ -19,7 +18,7 @@ public class PowerupTests
     {
         float angle = Player.GetPlayerAngle();
         var p = Player.transform.position;
-        var enemy = (GameObject)Object.Instantiate(Level.obstacle.First(o => o.name == name).enemyObject,
+        var enemy = (GameObject)Object.Instantiate(LevelControl.obstacle.First(o => o.name == name).enemyObject,
             new Vector3(p.x * 6 / 11, p.y + above, p.z * 6 / 11), Quaternion.Euler(0, angle, 0));
         enemy.GetComponent<branchController_Script>().SetYRotation(angle);
         return enemy;
@@ -27,7 +26,7 @@ public class PowerupTests
 
     static string Collect(Game game, string mode)
     {
-        var nut = Meet(Level.nut);
+        var nut = Meet(LevelControl.nut);
         nut.GetComponent<nutBehavior_Script>().SetSpecialMode(mode);
         return game.Run("wait 0.1; show");
     }
@@ -36,7 +35,7 @@ public class PowerupTests
     public void FirstSpecialNutExplainsThePowerupThenTheButtonStartsTheFlight()
     {
         using var game = Game.Level("int\tright_handed = 0");
-        Level.AddNuts(50);
+        LevelControl.AddNuts(50);
         var popup = Collect(game, "BLUESHIELD");
         Assert.Contains("texture PowerupInfo(Clone)", popup);
         Assert.Equal(0, Time.timeScale);
@@ -73,9 +72,9 @@ public class PowerupTests
     public void RedFlightPullsNutsInvincibilityPlaysItsLoopAndLightningClearsEnemies()
     {
         using var game = Game.Level("int\tCollectedPowerupBefore = 1");
-        Level.AddNuts(50);
+        LevelControl.AddNuts(50);
         Collect(game, "REDSHIELD");
-        var nut = Meet(Level.nut, 6);
+        var nut = Meet(LevelControl.nut, 6);
         nut.transform.position += new Vector3(3, 0, 0);
         game.Run("key Space; wait 0.2");
         Assert.Equal("REDSHIELD", Player.GetSpecialMode());
@@ -107,37 +106,37 @@ public class PowerupTests
     public void BonusItemsDoubleNutsPullNutsAndShieldOneHit()
     {
         using var game = Game.Level("int\tCollectedPowerupBefore = 1");
-        Meet(Level.bonusItems[0]);
+        Meet(LevelControl.bonusItems[0]);
         game.Run("wait 0.1");
-        Meet(Level.nut);
+        Meet(LevelControl.nut);
         var doubled = game.Run("wait 0.1; show");
-        Assert.Equal(2, Level.GetNumNuts());
+        Assert.Equal(2, LevelControl.GetNumNuts());
         Assert.Single(doubled.Split('\n'), l => l.Contains("ProgressBarFiller"));
         game.Run("wait 10");
-        Meet(Level.bonusItems[0]);
+        Meet(LevelControl.bonusItems[0]);
         Assert.Single(game.Run("wait 15; show").Split('\n'), l => l.Contains("ProgressBarFiller"));
         Assert.DoesNotContain("ProgressBarFiller", game.Run("wait 6; show"));
-        Meet(Level.nut);
+        Meet(LevelControl.nut);
         game.Run("wait 0.1");
-        Assert.Equal(3, Level.GetNumNuts());
+        Assert.Equal(3, LevelControl.GetNumNuts());
 
-        Meet(Level.bonusItems[1]);
+        Meet(LevelControl.bonusItems[1]);
         game.Run("wait 0.1");
         Assert.True(Player.GetIsInMagneticMode());
-        var nut = Meet(Level.nut, 5);
+        var nut = Meet(LevelControl.nut, 5);
         nut.transform.position += new Vector3(0, 0, 4);
         game.Run("wait 0.5");
         Assert.False(nut);
         game.Run("wait 21");
         Assert.False(Player.GetIsInMagneticMode());
 
-        Meet(Level.bonusItems[2]);
+        Meet(LevelControl.bonusItems[2]);
         game.Run("wait 0.1");
         Assert.True(GameObject.Find("Shield"));
         MeetEnemy("BeesNest");
         game.Run("wait 0.1");
         Assert.False(GameObject.Find("Shield"));
-        Assert.Equal(4, Level.GetNumNuts());
+        Assert.Equal(4, LevelControl.GetNumNuts());
     }
 
     [Fact]
@@ -161,10 +160,10 @@ public class PowerupTests
         Assert.Contains("squawk", nest.GetComponentsInChildren(typeof(Animator))[0].GetComponent<Animator>().triggers);
         Assert.Contains("jump", ((Animation)hopper.GetComponentsInChildren(typeof(Animation))[0]).playing);
 
-        Level.AddNuts(20);
+        LevelControl.AddNuts(20);
         MeetEnemy("BeesNest");
         game.Run("wait 0.1");
-        Assert.Equal(0, Level.GetNumNuts());
+        Assert.Equal(0, LevelControl.GetNumNuts());
         Assert.Equal(15, Engine.ActiveObjects().Count(g => g.name == "LostNut(Clone)"));
         var blink = Player.GetComponentsInChildren(typeof(_playerVisibility_Script))[0].GetComponent<Renderer>();
         bool hidden = false;
@@ -183,26 +182,20 @@ public class PowerupTests
     public void ReachingThresholdsUnlocksAnnouncesAndListsItems()
     {
         using var game = Game.Level("int\tCollectedPowerupBefore = 1");
-        var announced = new System.Collections.Generic.List<string>();
-        void Listen()
-        {
-            foreach (var text in Engine.ActiveObjects().Where(g => g.name == "Announcement(Clone)").Select(g => g.GetComponent<GUIText>().text))
-                if (!announced.Contains(text)) announced.Add(text);
-        }
-        Level.AddNuts(100);
-        Listen();
+        LevelControl.AddNuts(100);
+        game.Listen();
         Assert.Equal(1, PlayerPrefs.GetInt("unlockable5"));
-        Level.AddToKilledEnemies(5);
+        LevelControl.AddToKilledEnemies(5);
         Assert.Equal(1, PlayerPrefs.GetInt("unlockable4"));
 
         Collect(game, "BLUESHIELD");
         game.Run("key Space");
-        for (int i = 0; i < 7 * 60; i++) { Engine.Frame(); Listen(); }
-        Assert.True(Level.GetPlayerMaxHeight() > 150);
+        for (int i = 0; i < 7 * 60; i++) { Engine.Frame(); game.Listen(); }
+        Assert.True(LevelControl.GetPlayerMaxHeight() > 150);
         Assert.Equal(1, PlayerPrefs.GetInt("unlockable0"));
-        Assert.Contains("You've Unlocked\nThe Trampoline!", announced);
-        Assert.Contains("You've Unlocked\nThe Spring!", announced);
-        Assert.Contains("You've Unlocked\nLightning Nut!", announced);
+        Assert.Contains("You've Unlocked\nThe Trampoline!", game.Announced);
+        Assert.Contains("You've Unlocked\nThe Spring!", game.Announced);
+        Assert.Contains("You've Unlocked\nLightning Nut!", game.Announced);
 
         Climber.Fall(30);
         var end = game.Run("wait 2; show");
