@@ -63,21 +63,29 @@ public class Device
         for (int i = 0; i < count; i++) Engine.Frame();
     }
 
-    /// <summary>NAME is an active object with a GUITexture: its centre. X Y is a pixel.</summary>
+    /// <summary>NAME is an active object with a GUITexture: its centre. X Y is a pixel. Either must
+    /// lie on the screen.</summary>
     static Vector2 Point(string[] w, int at, out int used)
     {
+        Vector2 point;
         if (w.Length > at + 1 && float.TryParse(w[at], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
             && float.TryParse(w[at + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
         {
             used = 2;
-            return new Vector2(x, y);
+            point = new Vector2(x, y);
         }
-        used = 1;
-        var textures = Engine.ActiveObjects().Where(g => g.name == w[at]).Select(g => g.GetComponent<GUITexture>())
-            .Where(t => t != null).ToList();
-        var texture = textures.FirstOrDefault(t => t.OnScreen) ?? textures.FirstOrDefault()
-            ?? throw new ArgumentException($"no active object '{w[at]}' with a GUITexture");
-        return texture.ScreenRect().center;
+        else
+        {
+            used = 1;
+            var textures = Engine.ActiveObjects().Where(g => g.name == w[at]).Select(g => g.GetComponent<GUITexture>())
+                .Where(t => t != null).ToList();
+            var texture = textures.FirstOrDefault(t => t.OnScreen) ?? textures.FirstOrDefault()
+                ?? throw new ArgumentException($"no active object '{w[at]}' with a GUITexture");
+            point = texture.ScreenRect().center;
+        }
+        if (point.x < 0 || point.x >= Screen.width || point.y < 0 || point.y >= Screen.height)
+            throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "{0:F0} {1:F0} is off the screen", point.x, point.y));
+        return point;
     }
 
     static void Press(string[] w, bool touch)

@@ -259,16 +259,22 @@ public static partial class Scenes
         barScript.iconTransform = barScript.iconGUI.transform;
         bars.progressBarGUIObjectPrefab = bar;
 
-        // Power-up button and its highlight.
-        var powerupObject = Tex("Powerup_Button", null, 0.89f, 0.1f, 0.2f, 0.11f, 30).gameObject;
+        // Power-up button and its highlight. The script anchors the button just below the screen;
+        // the inset raises the whole button above that anchor.
+        var powerupInset = new Rect(0, 192, 0, 0);
+        var powerupButtonTexture = Tex("Powerup_Button", null, 0.89f, 0.1f, 0.2f, 0.11f, 30);
+        powerupButtonTexture.pixelInset = powerupInset;
+        var powerupObject = powerupButtonTexture.gameObject;
         var powerup = powerupObject.AddComponent<powerupButton_Behavior>();
-        powerup.audioSource = Sound("PowerupButtonSound", null, AudioSourceTypes.SoundEffect);
+        powerup.audioSource = Sound("PowerupButtonSound", null, AudioSourceTypes.SoundEffect, Clip("powerup_button"));
         powerup.redTexture = new Texture2D("powerup_red_fire");
         powerup.blueTexture = new Texture2D("powerup_blue_fire");
         powerup.invincibleTexture = new Texture2D("powerup_invincible");
         powerup.lightningTexture = new Texture2D("powerup_lightning");
         powerup.nullTexture = new Texture2D("powerup_none");
-        powerup.highlightGUI = Tex("Powerup_Highlight", powerupObject.transform, 0, 0, 1, 1, 1).gameObject;
+        var highlightTexture = Tex("Powerup_Highlight", powerupObject.transform, 0, 0, 1, 1, 1);
+        highlightTexture.pixelInset = powerupInset;
+        powerup.highlightGUI = highlightTexture.gameObject;
 
         // HUD: height and nuts, power-up length, countdown.
         var hudText = Text("HeightAndNuts", null, 0.12f, 0.95f);
@@ -505,6 +511,7 @@ public static partial class Scenes
             var detail = Prefab("Mushroom_" + n);
             detail.tag = "LevelDetailObject";
             Mesh(detail, "mushroom_" + n);
+            Box(detail, Vector3.zero, new Vector3(2, 2, 2));
             detail.AddComponent<branchController_Script>();
             level.levelTheme[i] = new Theme
             {

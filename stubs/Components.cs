@@ -102,7 +102,7 @@ namespace UnityEngine
             set => playStart = Time.realtimeSinceStartup - value;
         }
 
-        public bool isPlaying => playing && !paused && (loop || clip == null || time < clip.length) ||
+        public bool isPlaying => playing && !paused && clip != null && (loop || time < clip.length) ||
             Time.realtimeSinceStartup < oneShotEnd;
 
         public void Play() { playing = true; paused = false; playStart = Time.realtimeSinceStartup; }

@@ -364,7 +364,7 @@ namespace UnityEngine
         {
             Time.Advance();
             RunStarts();
-            Physics.Step();
+            if (Time.timeScale > 0) Physics.Step();
             RunStarts();
             foreach (var b in Behaviours())
                 if (!b.destroyed && b.started && b.enabled && b.gameObject.activeInHierarchy)

@@ -59,6 +59,27 @@ public class MainLevelTests
         Assert.InRange(Camera.main.transform.position.y, height - 12, height);
     }
 
+    [Fact]
+    public void PassedPiecesAreRemovedEvenWhenMetDuringThePowerupInfo()
+    {
+        using var game = Game.Level("int\tunlockable1 = 1");
+        Climber.Climb(15);
+        var nut = (GameObject)Object.Instantiate(LevelControl.nut, Player.transform.position, Quaternion.identity);
+        nut.GetComponent<nutBehavior_Script>().SetSpecialMode("BLUESHIELD");
+        Assert.Contains("texture PowerupInfo(Clone)", game.Run("wait 0.1; show"));
+        var removal = GameObject.Find("BranchRemovalTrigger").transform.position;
+        var met = new[] { LevelControl.branch[0], LevelControl.levelTheme[0].levelDetailObject[0] }
+            .Select(prefab => (GameObject)Object.Instantiate(prefab, removal, Quaternion.identity)).ToArray();
+        game.Run("wait 0.5; tap PowerupInfo(Clone); wait 3.5");
+        Assert.All(met, piece => Assert.False(piece));
+
+        for (int i = 0; i < 20 && LevelControl.GetPlayerMaxHeight() <= 300; i++) Climber.Climb(10);
+        Assert.True(LevelControl.GetPlayerMaxHeight() > 300);
+        float lowest = Camera.main.transform.position.y - LevelControl.GetTreeSectionHeight();
+        string[] removable = { "Branch", "Platform", "Enemy", "LevelDetailObject", "Nut", "Trampoline" };
+        Assert.DoesNotContain(Engine.ActiveObjects(), g => removable.Contains(g.tag) && g.transform.position.y < lowest);
+    }
+
     static float NextBounce()
     {
         float before = Player.GetYVelocity(), best = 0;

@@ -49,6 +49,7 @@ public class PowerupTests
         var ready = game.Run("wait 3; show");
         Assert.Equal(1, Time.timeScale);
         Assert.Contains("texture Powerup_Button", ready);
+        Assert.DoesNotContain("PowerupButtonSound", ready);
         Assert.Equal("powerup_blue_fire", GameObject.Find("Powerup_Button").GetComponent<GUITexture>().texture.name);
 
         float y = Player.transform.position.y;
@@ -71,12 +72,12 @@ public class PowerupTests
     [Fact]
     public void RedFlightPullsNutsInvincibilityPlaysItsLoopAndLightningClearsEnemies()
     {
-        using var game = Game.Level("int\tCollectedPowerupBefore = 1");
+        using var game = Game.Level("int\tCollectedPowerupBefore = 1; int\tright_handed = 1");
         LevelControl.AddNuts(50);
-        Collect(game, "REDSHIELD");
+        Assert.Contains("sound PowerupButtonSound powerup_button", Collect(game, "REDSHIELD"));
         var nut = Meet(LevelControl.nut, 6);
         nut.transform.position += new Vector3(3, 0, 0);
-        game.Run("key Space; wait 0.2");
+        game.Run("tap Powerup_Button; wait 0.2");
         Assert.Equal("REDSHIELD", Player.GetSpecialMode());
         Assert.True(GameObject.Find("MagnetCollider(Clone)"));
         Assert.False(nut);

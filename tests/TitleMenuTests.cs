@@ -199,7 +199,10 @@ public class TitleMenuTests
     public void LinksOpenTheirAddresses()
     {
         using var game = new Game();
-        var urls = game.Run(Ready + "tap AboutButton; wait 0.5; tap WebsiteButton; tap FacebookButton; tap TwitterButton");
+        var outOfSight = game.Run(Ready + "tap WebsiteButton");
+        Assert.Contains("[device] cannot do 'tap WebsiteButton'", outOfSight);
+        Assert.DoesNotContain("[url]", outOfSight);
+        var urls = game.Run("tap AboutButton; wait 0.5; tap WebsiteButton; tap FacebookButton; tap TwitterButton");
         Assert.Equal(3, urls.Split('\n').Count(l => l.StartsWith("[url] http")));
         Assert.Contains("facebook", urls);
         Assert.Contains("twitter", urls);
