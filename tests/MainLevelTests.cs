@@ -64,9 +64,7 @@ public class MainLevelTests
     {
         using var game = Game.Level("int\tunlockable1 = 1");
         Climber.Climb(15);
-        var nut = (GameObject)Object.Instantiate(LevelControl.nut, Player.transform.position, Quaternion.identity);
-        nut.GetComponent<nutBehavior_Script>().SetSpecialMode("BLUESHIELD");
-        Assert.Contains("texture PowerupInfo(Clone)", game.Run("wait 0.1; show"));
+        Assert.Contains("texture PowerupInfo(Clone)", PowerupTests.Collect(game, "BLUESHIELD"));
         var removal = GameObject.Find("BranchRemovalTrigger").transform.position;
         var met = new[] { LevelControl.branch[0], LevelControl.levelTheme[0].levelDetailObject[0] }
             .Select(prefab => (GameObject)Object.Instantiate(prefab, removal, Quaternion.identity)).ToArray();

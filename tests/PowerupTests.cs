@@ -24,7 +24,7 @@ public class PowerupTests
         return enemy;
     }
 
-    static string Collect(Game game, string mode)
+    internal static string Collect(Game game, string mode)
     {
         var nut = Meet(LevelControl.nut);
         nut.GetComponent<nutBehavior_Script>().SetSpecialMode(mode);
