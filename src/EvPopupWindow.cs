@@ -187,6 +187,7 @@ public class EvPopupWindow : UnityEngine.MonoBehaviour
         isPopupActive = true;
         startTime = UnityEngine.Time.realtimeSinceStartup;
         isAnimatingIn = true;
+        isAnimatingOut = false;
         popupParentTransform.position = originalPosition;
         popupParentTransform.localScale = UnityEngine.Vector3.zero;
 
@@ -222,13 +223,13 @@ public class EvPopupWindow : UnityEngine.MonoBehaviour
     }
 
     /// <summary>
-    /// An opening animation in progress takes priority in Update, so a Deactivate called during it
-    /// waits until that animation ends.
+    /// An opening animation in progress is cut short, and the closing animation starts at once.
     /// </summary>
     public virtual void Deactivate()
     {
         isPopupActive = false;
         startTime = UnityEngine.Time.realtimeSinceStartup;
+        isAnimatingIn = false;
         isAnimatingOut = true;
 
         for (i = 0; i < buttons.Length; ++i)

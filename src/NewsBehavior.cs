@@ -149,8 +149,11 @@ public class NewsBehavior : MonoBehaviour
 		WWW www = new WWW ( newsImage );
 		yield return www;
         newsGUITextureLink = newsDefaultLink;
-        // This replaces the default link, so the Android link is the one opened.
+#if UNITY_IOS
+        newsGUITextureLink = newsiOSLink;
+#elif UNITY_ANDROID
         newsGUITextureLink = newsAndroidLink;
+#endif
 		if (string.IsNullOrEmpty(www.error))
 		{
             newsGUITexture.texture = www.texture;

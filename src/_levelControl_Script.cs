@@ -1530,8 +1530,8 @@ public class _levelControl_Script : MonoBehaviour {
 		public virtual IEnumerator DoLiteEndScreen() {
 			Instantiate (fadeUpToWhiteGUI, Vector3.zero, Quaternion.identity); //where it first appears
 			progressBarControllerScript.KillProgressBars();
-			// Writes the score unconditionally.
-			PlayerPrefs.SetFloat ("high_score", playerMaxHeight);
+			if (playerMaxHeight>PlayerPrefs.GetFloat("high_score")) //new high score
+				PlayerPrefs.SetFloat ("high_score", playerMaxHeight);
 			PlayerPrefs.SetInt ("just_finished_level", 1);
 			// Scaled time: the scene change waits while timeScale is 0.
 			yield return new WaitForSeconds(2); 

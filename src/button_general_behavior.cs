@@ -49,7 +49,11 @@ public class button_general_behavior : UnityEngine.MonoBehaviour
         if (levelToLoad != string.Empty)
             UnityEngine.SceneManagement.SceneManager.LoadScene(levelToLoad);
         else
+#if UNITY_IOS
+            UnityEngine.Application.OpenURL(iOSURLToLoad);
+#else
             UnityEngine.Application.OpenURL(AndroidURLToLoad);
+#endif
     }
 
     public virtual void SetLevelToLoad(string levelName) => levelToLoad = levelName;

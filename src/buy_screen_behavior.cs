@@ -84,8 +84,11 @@ public class buy_screen_behavior : MonoBehaviour
 	public virtual void ClickBuyButton()
 	{
 		string urlToLoad = defaultURLToLoad;
-		// This overwrites the default, so the Android URL is the one always opened.
+#if UNITY_IOS
+		urlToLoad = iOSURLToLoad;
+#elif UNITY_ANDROID
 		urlToLoad = AndroidURLToLoad;
+#endif
 		Application.OpenURL(urlToLoad);
 	}
 

@@ -19,10 +19,6 @@ public class guiTextBehavior : MonoBehaviour {
 		guiOutline4.text = textString;
 	}
 	
-	/// <summary>
-	/// This hides the outlines too, but ShowText enables only the main text, so the outlines stay
-	/// hidden after a hide and show.
-	/// </summary>
 	public virtual void HideText (){
 		guiTextValue.enabled = false;
 		guiOutline1.enabled = false;
@@ -33,5 +29,9 @@ public class guiTextBehavior : MonoBehaviour {
 	
 	public virtual void ShowText (){
 		guiTextValue.enabled = true;
+		guiOutline1.enabled = true;
+		guiOutline2.enabled = true;
+		guiOutline3.enabled = true;
+		guiOutline4.enabled = true;
 	}
 }

@@ -196,6 +196,8 @@ public class powerupButton_Behavior : MonoBehaviour
 	/// </summary>
 	public virtual void SetMode(string modeName)
 	{
+		// A fade-out still running would hide the new power-up when it ends.
+		isAnimatingAway = false;
 		if (modeName == "BLUESHIELD")
 		{
 			if (currentMode == string.Empty)

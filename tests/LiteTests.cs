@@ -41,6 +41,17 @@ public class LiteTests
     }
 
     [Fact]
+    public void TreeTopKeepsAHigherHighScore()
+    {
+        using var game = Game.Level("float\thigh_score = 1000", lite: true);
+        Climber.Climb(3);
+        GameObject.FindWithTag("LiteTreeTop").transform.position = Player.transform.position;
+        game.Run("wait 0.02");
+        Assert.Equal(1, PlayerPrefs.GetInt("just_finished_level"));
+        Assert.Equal(1000, PlayerPrefs.GetFloat("high_score"));
+    }
+
+    [Fact]
     public void LiteEndScreenOffersOnlyContinueToTheBuyScreen()
     {
         using var game = LiteRunEnded();
@@ -78,7 +89,7 @@ public class LiteTests
         Assert.Contains("texture BuyPlayAgainButton", buttons);
         Assert.DoesNotContain("BuyLoading", buttons);
 
-        Assert.Contains("[url] https://store.example/android/tree-climber", game.Run("tap BuyDownloadButton"));
+        Assert.Contains("[url] https://studio.example/tree-climber", game.Run("tap BuyDownloadButton"));
         Assert.Contains("[scene] loading main_level", game.Run("tap BuyPlayAgainButton"));
     }
 

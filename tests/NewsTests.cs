@@ -17,7 +17,8 @@ public class NewsTests
         Assert.Contains("texture NewsPicture", open);
         Assert.False(((EvButton)GameObject.Find("PlayButton").GetComponent(typeof(EvButton))).IsClickingEnabled());
 
-        Assert.Contains("[url] https://store.example/android/tree-climber", game.Run("tap NewsPicture"));
+        // The build is for no platform that has a link of its own, so the default one opens.
+        Assert.Contains("[url] https://studio.example/tree-climber", game.Run("tap NewsPicture"));
         var closed = game.Run("tap NewsCloseButton; wait 0.5; show");
         Assert.DoesNotContain("NewsUnreadMarker", closed);
         Assert.DoesNotContain("NewsText", closed);
@@ -25,6 +26,10 @@ public class NewsTests
         Assert.True(((EvButton)GameObject.Find("PlayButton").GetComponent(typeof(EvButton))).IsClickingEnabled());
         game.Run("swipe SwipeSurface 400; wait 0.5");
         Assert.Equal(1, PlayerPrefs.GetInt("theme"));
+
+        // Opened again while it is still closing, the news stays open.
+        game.Run("tap NewsButton; wait 0.5");
+        Assert.Contains("text NewsText", game.Run("tap NewsCloseButton; tap NewsButton; wait 0.5; show"));
     }
 
     [Theory]

@@ -77,12 +77,14 @@ public class PowerupTests
         Assert.Contains("sound PowerupButtonSound powerup_button", Collect(game, "REDSHIELD"));
         var nut = Meet(LevelControl.nut, 6);
         nut.transform.position += new Vector3(3, 0, 0);
-        game.Run("tap Powerup_Button; wait 0.2");
+        game.Run("tap Powerup_Button; wait 0.1");
         Assert.Equal("REDSHIELD", Player.GetSpecialMode());
         Assert.True(GameObject.Find("MagnetCollider(Clone)"));
         Assert.False(nut);
 
+        // Collected while the used button still fades out, the next power-up stays on it.
         Collect(game, "INVINCIBLE");
+        game.Run("wait 0.2");
         var invincible = game.Run("key Space; wait 0.5; show");
         Assert.Equal("INVINCIBLE", Player.GetSpecialMode());
         Assert.Contains("sound InvincibleMusic invincible_loop", invincible);
