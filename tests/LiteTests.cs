@@ -14,6 +14,14 @@ public class LiteTests
         return game;
     }
 
+    /// <summary>Climbs a little and meets the lite tree top.</summary>
+    static void ReachTreeTop(Game game)
+    {
+        Climber.Climb(3);
+        GameObject.FindWithTag("LiteTreeTop").transform.position = Player.transform.position;
+        game.Run("wait 0.02");
+    }
+
     [Fact]
     public void LiteRunEndsAtTheTreeTopAndItsScreenLeadsToStoreOrBuyScreen()
     {
@@ -24,9 +32,7 @@ public class LiteTests
         Assert.Equal("bark_Forest", script.trunkObject.GetComponent<Renderer>().material.name);
         Assert.Equal("tree_top_leaves_Forest", script.leavesObject.GetComponent<Renderer>().material.name);
 
-        Climber.Climb(3);
-        top.transform.position = Player.transform.position;
-        game.Run("wait 0.02");
+        ReachTreeTop(game);
         Assert.Equal(LevelControl.GetPlayerMaxHeight(), PlayerPrefs.GetFloat("high_score"));
         Assert.Equal(1, PlayerPrefs.GetInt("just_finished_level"));
         var fading = game.Run("wait 1.2; show");
@@ -44,9 +50,7 @@ public class LiteTests
     public void TreeTopKeepsAHigherHighScore()
     {
         using var game = Game.Level("float\thigh_score = 1000", lite: true);
-        Climber.Climb(3);
-        GameObject.FindWithTag("LiteTreeTop").transform.position = Player.transform.position;
-        game.Run("wait 0.02");
+        ReachTreeTop(game);
         Assert.Equal(1, PlayerPrefs.GetInt("just_finished_level"));
         Assert.Equal(1000, PlayerPrefs.GetFloat("high_score"));
     }
