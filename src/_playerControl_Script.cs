@@ -1,8 +1,3 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -36,59 +31,42 @@ public class _playerControl_Script : MonoBehaviour
 	{
 		// The saved character index selects both the prefab and its offset, so both arrays must
 		// cover every index that can be stored.
-		GameObject gameObject = global::UnityEngine.Object.Instantiate(this.characters[global::UnityEngine.PlayerPrefs.GetInt("character")], base.transform.position + this.playerCenterOffset[global::UnityEngine.PlayerPrefs.GetInt("character")], base.transform.rotation) as GameObject;
-		gameObject.transform.parent = base.transform;
+		GameObject character = Instantiate(this.characters[PlayerPrefs.GetInt("character")], transform.position + this.playerCenterOffset[PlayerPrefs.GetInt("character")], transform.rotation) as GameObject;
+		character.transform.parent = transform;
 		this.isPlayerAnimator = false;
 		// Prefers Animator. If several exist, the last one found is used. Legacy Animation is
 		// looked up only when no Animator is present.
-		Component[] componentsInChildren = (Component[])base.GetComponentsInChildren(typeof(Animator));
-		Animator animator;
-		Component[] array;
-		int num = 0;
-		Component[] array2 = componentsInChildren;
-		for (int length = ((System.Array)array2).Length; num < length; num++)
+		foreach (Animator animator in GetComponentsInChildren(typeof(Animator)))
 		{
-			animator = (Animator)array2[num];
 			this.playerAnimator = animator;
 			this.playerAnimation = null;
 			this.isPlayerAnimator = true;
 		}
 		if (!this.isPlayerAnimator)
 		{
-			array = (Component[])base.GetComponentsInChildren(typeof(Animation));
-			int num2 = 0;
-			Component[] array3 = array;
-			for (int length2 = ((System.Array)array3).Length; num2 < length2; num2++)
+			foreach (Animation animation in GetComponentsInChildren(typeof(Animation)))
 			{
-				Animation animation = (Animation)array3[num2];
 				this.playerAnimation = animation;
 				this.playerAnimator = null;
 				this.isPlayerAnimator = false;
 			}
 		}
-		this.playerTransform = base.transform;
-		this.playerRigidbody = (Rigidbody)base.GetComponent(typeof(Rigidbody));
+		this.playerTransform = transform;
+		this.playerRigidbody = GetComponent<Rigidbody>();
 		// Kinematic, because movement is written straight to the transform each frame, not driven
 		// by physics.
 		this.playerRigidbody.isKinematic = true;
-		GameObject gameObject2 = GameObject.FindWithTag("PlayerHip");
-		this.playerHipTransform = gameObject2.transform;
-		Component[] componentsInChildren2 = (Component[])base.GetComponentsInChildren(typeof(Renderer));
-		int num3 = 0;
-		Component[] array4 = componentsInChildren2;
-		for (int length3 = ((System.Array)array4).Length; num3 < length3; num3++)
+		this.playerHipTransform = GameObject.FindWithTag("PlayerHip").transform;
+		foreach (Renderer renderer in GetComponentsInChildren(typeof(Renderer)))
 		{
-			this.playerRenderer = (Renderer)array4[num3];
+			this.playerRenderer = renderer;
 		}
-		GameObject gameObject3 = GameObject.Find("__LevelControl");
-		this.levelControlScript = (_levelControl_Script)gameObject3.GetComponent("_levelControl_Script");
-		GameObject gameObject4 = GameObject.Find("ProgressBarController");
-		this.progressBarControllerScript = (ProgressBarController)gameObject4.GetComponent(typeof(ProgressBarController));
+		this.levelControlScript = (_levelControl_Script)GameObject.Find("__LevelControl").GetComponent("_levelControl_Script");
+		this.progressBarControllerScript = GameObject.Find("ProgressBarController").GetComponent<ProgressBarController>();
 		this.treeSectionRadius = this.levelControlScript.GetTreeSectionRadius();
-		GameObject gameObject5 = GameObject.Find("Powerup_Button");
-		this.powerUpButtonControlScript = (powerupButton_Behavior)gameObject5.GetComponent("powerupButton_Behavior");
+		this.powerUpButtonControlScript = (powerupButton_Behavior)GameObject.Find("Powerup_Button").GetComponent("powerupButton_Behavior");
 		this.mainCameraObj = GameObject.FindWithTag("MainCamera");
-		this.mainCamera = (Camera)this.mainCameraObj.GetComponent(typeof(Camera));
+		this.mainCamera = this.mainCameraObj.GetComponent<Camera>();
 		this.mainCameraTransform = this.mainCameraObj.transform;
 		this.lastHitPosition = this.levelControlScript.GetFirstBranchPosition();
 		this.playerDistanceFromTree = this.levelControlScript.GetPlayerDistanceFromTree();
@@ -97,7 +75,7 @@ public class _playerControl_Script : MonoBehaviour
 		// the level with a normal jump.
 		this.Jump();
 		this.playerAngle = 0f;
-		playerTransform.rotation = global::UnityEngine.Quaternion.Euler(0f, playerAngle + 90f, 0f);
+		playerTransform.rotation = Quaternion.Euler(0f, playerAngle + 90f, 0f);
 		this.playerMoveDirection = playerTransform.position;
 		this.specialModeStartTime = 0f;
 		// Starts in normal mode and hides all power-up visuals. This needs the shield, particle
@@ -105,7 +83,7 @@ public class _playerControl_Script : MonoBehaviour
 		this.EnterSpecialMode(string.Empty);
 		this.SetShieldMode(false);
 		this.isDieMode = false;
-		if (global::UnityEngine.PlayerPrefs.GetInt("CollectedPowerupBefore") == 1)
+		if (PlayerPrefs.GetInt("CollectedPowerupBefore") == 1)
 		{
 			this.needToPopupPowerupInfo = false;
 		}
@@ -113,18 +91,18 @@ public class _playerControl_Script : MonoBehaviour
 		{
 			this.needToPopupPowerupInfo = true;
 		}
-		this.nutsMagneticPulled = new global::UnityScript.Lang.Array();
+		this.nutsMagneticPulled = new Array();
 	}
 
 	public virtual void Update()
 	{
 		// Does nothing while the game is paused with timeScale 0.
-		if (!((double)global::UnityEngine.Time.timeScale <= 0.0))
+		if (Time.timeScale > 0f)
 		{
 			// Switches to the falling animation once upward speed drops below 10 rather than at 0,
 			// so the crossfade starts near the top of the arc. isJumpingDown makes this fire only
 			// once per jump.
-			if (this.isJumping && !this.isJumpingDown && !((double)this.playerYVelocity >= 10.0))
+			if (this.isJumping && !this.isJumpingDown && this.playerYVelocity < 10f)
 			{
 				if (this.isPlayerAnimator)
 				{
@@ -141,7 +119,7 @@ public class _playerControl_Script : MonoBehaviour
 				// Shield modes end after their computed length. Jump is called afterwards so the
 				// player leaves shield flight with a fresh upward arc, not with the velocity
 				// gravity has built up during the flight.
-				if ((double)global::UnityEngine.Time.time - (double)this.specialModeStartTime > (double)this.actualSpecialModeTimeLength)
+				if (Time.time - this.specialModeStartTime > this.actualSpecialModeTimeLength)
 				{
 					this.EnterSpecialMode(string.Empty);
 					levelControlScript.EndSpecialMode();
@@ -150,7 +128,7 @@ public class _playerControl_Script : MonoBehaviour
 			}
 			else if (this.specialMode == specialStates.INVINCIBLE)
 			{
-				if ((double)global::UnityEngine.Time.time - (double)this.specialModeStartTime > (double)this.actualSpecialModeTimeLength)
+				if (Time.time - this.specialModeStartTime > this.actualSpecialModeTimeLength)
 				{
 					this.EnterSpecialMode(string.Empty);
 				}
@@ -159,7 +137,7 @@ public class _playerControl_Script : MonoBehaviour
 			{
 				// Blinks during safe mode. time × 10 mod 3 repeats every 0.3 s, and the renderer
 				// is hidden for the first 0.1 s of each cycle.
-				if (((double)global::UnityEngine.Time.time * 10.0 % 3.0) < 1.0)
+				if (Time.time * 10.0 % 3.0 < 1.0)
 				{
 					this.playerRenderer.enabled = false;
 				}
@@ -169,7 +147,7 @@ public class _playerControl_Script : MonoBehaviour
 				}
 				// Safe mode ends after safeModeLength (2 s). The renderer is forced back on here
 				// so the player never stays hidden at the end of a blink.
-				if ((double)global::UnityEngine.Time.time > (double)this.safeModeStartTime + (double)this.safeModeLength)
+				if (Time.time > this.safeModeStartTime + this.safeModeLength)
 				{
 					this.isSafeMode = false;
 					this.playerRenderer.enabled = true;
@@ -177,10 +155,10 @@ public class _playerControl_Script : MonoBehaviour
 			}
 			// Keyboard or joystick input wins, and the accelerometer is used only when the axis
 			// reads exactly 0. Tilt is scaled by mobileMoveMultiplier to reach a similar range.
-			this.controlDirection = -global::UnityEngine.Input.GetAxis("Horizontal");
-			if ((double)this.controlDirection == 0.0)
+			this.controlDirection = -Input.GetAxis("Horizontal");
+			if (this.controlDirection == 0f)
 			{
-				this.controlDirection = -global::UnityEngine.Input.acceleration.x;
+				this.controlDirection = -Input.acceleration.x;
 				this.controlDirection *= this.mobileMoveMultiplier;
 			}
 			// A dying player can no longer steer, but still falls under gravity.
@@ -190,9 +168,9 @@ public class _playerControl_Script : MonoBehaviour
 			}
 			this.MovePlayer(this.currentTheme, this.GetAverageControlDirection(this.controlDirection));
 			this.MoveAttractedNuts();
-			if ((UnityEngine.Object)this.magnetModeCollider != (UnityEngine.Object)null)
+			if (this.magnetModeCollider != null)
 			{
-				this.magnetModeCollider.transform.position = base.gameObject.transform.position;
+				this.magnetModeCollider.transform.position = gameObject.transform.position;
 			}
 		}
 	}
@@ -202,17 +180,17 @@ public class _playerControl_Script : MonoBehaviour
 		// Applies a 0.04 dead zone to small tilt or key noise. Values outside it are shifted
 		// toward zero by 0.04, so the response starts from 0 at the edge instead of jumping. For
 		// example, 0.05 becomes 0.01 and -0.3 becomes -0.26.
-		if (global::UnityEngine.Mathf.Abs(curDirection) <= 0.04f)
+		if (Mathf.Abs(curDirection) <= 0.04f)
 		{
 			curDirection = 0f;
 		}
 		else
 		{
-			if ((double)curDirection < 0.0)
+			if (curDirection < 0f)
 			{
 				curDirection += 0.04f;
 			}
-			if ((double)curDirection > 0.0)
+			if (curDirection > 0f)
 			{
 				curDirection -= 0.04f;
 			}
@@ -220,19 +198,19 @@ public class _playerControl_Script : MonoBehaviour
 		// Averages input over windows of updateInterval (0.05 s). Between windows the last average
 		// is returned unchanged, so steering changes at most about 20 times a second. This smooths
 		// out jittery accelerometer readings.
-		if ((double)global::UnityEngine.Time.time > (double)lastMoveStartTime + (double)updateInterval)
+		if (Time.time > lastMoveStartTime + updateInterval)
 		{
 			this.framesCounter++;
 			this.currentSum += curDirection;
 			if (this.framesCounter > 0)
 			{
-				this.directionToReturn = this.currentSum / (float)this.framesCounter;
+				this.directionToReturn = this.currentSum / this.framesCounter;
 			}
 			else
 			{
 				this.directionToReturn = curDirection;
 			}
-			this.lastMoveStartTime = global::UnityEngine.Time.time;
+			this.lastMoveStartTime = Time.time;
 			this.framesCounter = 0;
 			this.currentSum = 0f;
 		}
@@ -246,15 +224,15 @@ public class _playerControl_Script : MonoBehaviour
 
 	public virtual void MovePlayer(Theme themeClass, float ctlDirection)
 	{
-		this.playerYVelocity -= this.playerGravity * global::UnityEngine.Time.deltaTime;
-		this.playerAngle += ctlDirection * this.playerMoveSpeed * global::UnityEngine.Time.deltaTime;
+		this.playerYVelocity -= this.playerGravity * Time.deltaTime;
+		this.playerAngle += ctlDirection * this.playerMoveSpeed * Time.deltaTime;
 		// Wraps the angle so it stays within 0 to 360. A single correction is enough because one
 		// frame's step is far below 360.
-		if ((double)this.playerAngle > 360.0)
+		if (this.playerAngle > 360f)
 		{
 			this.playerAngle -= 360f;
 		}
-		if ((double)this.playerAngle < 0.0)
+		if (this.playerAngle < 0f)
 		{
 			this.playerAngle += 360f;
 		}
@@ -263,31 +241,31 @@ public class _playerControl_Script : MonoBehaviour
 		// exit re-jumps.
 		if (this.specialMode == specialStates.BLUESHIELD || this.specialMode == specialStates.REDSHIELD)
 		{
-			playerTransform.rotation = global::UnityEngine.Quaternion.Euler(0f, playerAngle, 0f);
-			this.playerMoveDirection.y = playerTransform.position.y + this.shieldFlySpeed * global::UnityEngine.Time.deltaTime;
+			playerTransform.rotation = Quaternion.Euler(0f, playerAngle, 0f);
+			this.playerMoveDirection.y = playerTransform.position.y + this.shieldFlySpeed * Time.deltaTime;
 		}
 		else
 		{
 			// Turns the model to face its direction of travel. With no input the previous facing
 			// is kept.
-			if ((double)ctlDirection > 0.0)
+			if (ctlDirection > 0f)
 			{
-				playerTransform.rotation = global::UnityEngine.Quaternion.Euler(0f, playerAngle - 90f, 0f);
+				playerTransform.rotation = Quaternion.Euler(0f, playerAngle - 90f, 0f);
 			}
 			else
 			{
-				if ((double)ctlDirection < 0.0)
+				if (ctlDirection < 0f)
 				{
-					playerTransform.rotation = global::UnityEngine.Quaternion.Euler(0f, playerAngle + 90f, 0f);
+					playerTransform.rotation = Quaternion.Euler(0f, playerAngle + 90f, 0f);
 				}
 			}
-			this.playerMoveDirection.y = playerTransform.position.y + this.playerYVelocity * global::UnityEngine.Time.deltaTime;
+			this.playerMoveDirection.y = playerTransform.position.y + this.playerYVelocity * Time.deltaTime;
 		}
-		// Converts degrees to radians (0.017453292 is π/180) and places the player on a circle
+		// Converts degrees to radians (Mathf.Deg2Rad is π/180) and places the player on a circle
 		// around the tree. With a combined radius r and an angle of 90, x = r and z = 0. Only the
 		// angle is stored, so the distance from the tree axis stays fixed.
-		this.playerMoveDirection.x = (this.playerDistanceFromTree + this.treeSectionRadius) * global::UnityEngine.Mathf.Sin(this.playerAngle * 0.017453292f);
-		this.playerMoveDirection.z = (this.playerDistanceFromTree + this.treeSectionRadius) * global::UnityEngine.Mathf.Cos(this.playerAngle * 0.017453292f);
+		this.playerMoveDirection.x = (this.playerDistanceFromTree + this.treeSectionRadius) * Mathf.Sin(this.playerAngle * Mathf.Deg2Rad);
+		this.playerMoveDirection.z = (this.playerDistanceFromTree + this.treeSectionRadius) * Mathf.Cos(this.playerAngle * Mathf.Deg2Rad);
 		playerTransform.position = this.playerMoveDirection;
 	}
 
@@ -353,23 +331,22 @@ public class _playerControl_Script : MonoBehaviour
 
 	public virtual float FindSpecialModeNutMultiplier(float nutNumber)
 	{
-		float num = nutNumber;
 		// Caps the nut count at maxMultiple × fullLength, which is 2 × 50 = 100 nuts. The ratio
 		// therefore stays between 0 and 2 before the level's powerup multiplier is applied. With a
 		// level multiplier of 1, 25 nuts give 0.5, 150 nuts give 2, and zero nuts give 0, which
 		// makes a zero-length power-up.
-		if ((double)num > (double)(this.maxMultipleForSpecialModeLength * this.numberOfNutsForFullSpecialModeLength))
+		if (nutNumber > this.maxMultipleForSpecialModeLength * this.numberOfNutsForFullSpecialModeLength)
 		{
-			num = this.maxMultipleForSpecialModeLength * this.numberOfNutsForFullSpecialModeLength;
+			nutNumber = this.maxMultipleForSpecialModeLength * this.numberOfNutsForFullSpecialModeLength;
 		}
-		return num / this.numberOfNutsForFullSpecialModeLength * this.levelControlScript.GetPowerupMultiplier();
+		return nutNumber / this.numberOfNutsForFullSpecialModeLength * this.levelControlScript.GetPowerupMultiplier();
 	}
 
 	public virtual void EnterSpecialMode(string modeName)
 	{
 		if (modeName == "BLUESHIELD")
 		{
-			global::UnityEngine.Object.Instantiate(this.fadeFromWhiteGUI_Half_Sec, Vector3.zero, Quaternion.identity);
+			Instantiate(this.fadeFromWhiteGUI_Half_Sec, Vector3.zero, Quaternion.identity);
 			this.specialMode = specialStates.BLUESHIELD;
 			this.fireballShieldObject.SetActive(true);
 			this.fireballShieldObject.GetComponent<Renderer>().material = this.blueShieldMaterial;
@@ -381,7 +358,7 @@ public class _playerControl_Script : MonoBehaviour
 			// Clears the jump flags so Update's falling-animation switch does not override the
 			// shield_fly animation.
 			this.isJumping = this.isJumpingDown = false;
-			this.specialModeStartTime = global::UnityEngine.Time.time;
+			this.specialModeStartTime = Time.time;
 			if (this.isPlayerAnimator)
 			{
 				playerAnimator.Play("shield_fly");
@@ -400,23 +377,23 @@ public class _playerControl_Script : MonoBehaviour
 			this.levelControlScript.PlayMusic();
 			// Shield length is shieldTimeLength (3 s) scaled by the nut ratio. With a level
 			// multiplier of 1, 40 nuts give 0.8 × 3 = 2.4 s, announced as "2 sec".
-			this.actualSpecialModeTimeLength = this.FindSpecialModeNutMultiplier((float)this.levelControlScript.GetNumNuts()) * this.shieldTimeLength;
-			this.levelControlScript.AnnouncePowerupLength(RuntimeServices.op_Addition((object)global::UnityEngine.Mathf.RoundToInt(this.actualSpecialModeTimeLength), " sec\nPower-up!"));
+			this.actualSpecialModeTimeLength = this.FindSpecialModeNutMultiplier(this.levelControlScript.GetNumNuts()) * this.shieldTimeLength;
+			this.levelControlScript.AnnouncePowerupLength(Mathf.RoundToInt(this.actualSpecialModeTimeLength) + " sec\nPower-up!");
 			// Replaces any running power-up bar instead of stacking a second one.
 			if (this.specialProgressBar != null)
 			{
-				this.specialProgressBar = this.progressBarControllerScript.DestroyAndCreateProgressBar(this.specialProgressBar, global::UnityEngine.Color.blue, true, this.actualSpecialModeTimeLength, base.gameObject, string.Empty, this.iconBlueFire);
+				this.specialProgressBar = this.progressBarControllerScript.DestroyAndCreateProgressBar(this.specialProgressBar, Color.blue, true, this.actualSpecialModeTimeLength, gameObject, string.Empty, this.iconBlueFire);
 			}
 			else
 			{
-				this.specialProgressBar = this.progressBarControllerScript.CreateProgressBar(global::UnityEngine.Color.blue, true, this.actualSpecialModeTimeLength, base.gameObject, string.Empty, this.iconBlueFire);
+				this.specialProgressBar = this.progressBarControllerScript.CreateProgressBar(Color.blue, true, this.actualSpecialModeTimeLength, gameObject, string.Empty, this.iconBlueFire);
 			}
 		}
 		else
 		{
 			if (modeName == "REDSHIELD")
 			{
-				global::UnityEngine.Object.Instantiate(this.fadeFromWhiteGUI_Half_Sec, Vector3.zero, Quaternion.identity);
+				Instantiate(this.fadeFromWhiteGUI_Half_Sec, Vector3.zero, Quaternion.identity);
 				this.specialMode = specialStates.REDSHIELD;
 				this.fireballShieldObject.SetActive(true);
 				this.fireballShieldObject.GetComponent<Renderer>().material = this.redShieldMaterial;
@@ -426,7 +403,7 @@ public class _playerControl_Script : MonoBehaviour
 				this.redParticleEmitterScript.EmitParticles(true);
 				this.invincibleParticleEmitterScript.EmitParticles(false);
 				this.isJumping = this.isJumpingDown = false;
-				this.specialModeStartTime = global::UnityEngine.Time.time;
+				this.specialModeStartTime = Time.time;
 				if (this.isPlayerAnimator)
 				{
 					playerAnimator.Play("shield_fly");
@@ -440,15 +417,15 @@ public class _playerControl_Script : MonoBehaviour
 				this.sfxAudioSource.Play();
 				this.invincibleAudioSource.Stop();
 				this.levelControlScript.PlayMusic();
-				this.actualSpecialModeTimeLength = this.FindSpecialModeNutMultiplier((float)this.levelControlScript.GetNumNuts()) * this.shieldTimeLength;
-				this.levelControlScript.AnnouncePowerupLength(RuntimeServices.op_Addition((object)global::UnityEngine.Mathf.RoundToInt(this.actualSpecialModeTimeLength), " sec\nPower-up!"));
+				this.actualSpecialModeTimeLength = this.FindSpecialModeNutMultiplier(this.levelControlScript.GetNumNuts()) * this.shieldTimeLength;
+				this.levelControlScript.AnnouncePowerupLength(Mathf.RoundToInt(this.actualSpecialModeTimeLength) + " sec\nPower-up!");
 				if (this.specialProgressBar != null)
 				{
-					this.specialProgressBar = this.progressBarControllerScript.DestroyAndCreateProgressBar(this.specialProgressBar, global::UnityEngine.Color.red, true, this.actualSpecialModeTimeLength, base.gameObject, string.Empty, this.iconRedFire);
+					this.specialProgressBar = this.progressBarControllerScript.DestroyAndCreateProgressBar(this.specialProgressBar, Color.red, true, this.actualSpecialModeTimeLength, gameObject, string.Empty, this.iconRedFire);
 				}
 				else
 				{
-					this.specialProgressBar = this.progressBarControllerScript.CreateProgressBar(global::UnityEngine.Color.red, true, this.actualSpecialModeTimeLength, base.gameObject, string.Empty, this.iconRedFire);
+					this.specialProgressBar = this.progressBarControllerScript.CreateProgressBar(Color.red, true, this.actualSpecialModeTimeLength, gameObject, string.Empty, this.iconRedFire);
 				}
 				// The red shield also pulls nuts in, through the fireball source of magnet mode.
 				this.EnterMagnetMode(true);
@@ -457,14 +434,14 @@ public class _playerControl_Script : MonoBehaviour
 			{
 				if (modeName == "INVINCIBLE")
 				{
-					global::UnityEngine.Object.Instantiate(this.fadeFromWhiteGUI_Half_Sec, Vector3.zero, Quaternion.identity);
+					Instantiate(this.fadeFromWhiteGUI_Half_Sec, Vector3.zero, Quaternion.identity);
 					this.specialMode = specialStates.INVINCIBLE;
 					this.fireballShieldObject.SetActive(false);
 					this.billboardObject.SetActive(false);
 					this.blueParticleEmitterScript.EmitParticles(false);
 					this.redParticleEmitterScript.EmitParticles(false);
 					this.invincibleParticleEmitterScript.EmitParticles(true);
-					this.specialModeStartTime = global::UnityEngine.Time.time;
+					this.specialModeStartTime = Time.time;
 					this.invincibleAudioSource.clip = this.invincibleAudioClip;
 					this.invincibleAudioSource.volume = this.invincibleVolume;
 					// The invincible clip loops from the start for the whole mode. Music is
@@ -477,15 +454,15 @@ public class _playerControl_Script : MonoBehaviour
 					this.levelControlScript.KillMusic();
 					// Invincibility scales the same ratio by invincibleTimeLength (30 s), so 50
 					// nuts at a multiplier of 1 give 30 s.
-					this.actualSpecialModeTimeLength = this.FindSpecialModeNutMultiplier((float)this.levelControlScript.GetNumNuts()) * this.invincibleTimeLength;
-					this.levelControlScript.AnnouncePowerupLength(RuntimeServices.op_Addition((object)global::UnityEngine.Mathf.RoundToInt(this.actualSpecialModeTimeLength), " sec\nPower-up!"));
+					this.actualSpecialModeTimeLength = this.FindSpecialModeNutMultiplier(this.levelControlScript.GetNumNuts()) * this.invincibleTimeLength;
+					this.levelControlScript.AnnouncePowerupLength(Mathf.RoundToInt(this.actualSpecialModeTimeLength) + " sec\nPower-up!");
 					if (this.specialProgressBar != null)
 					{
-						this.specialProgressBar = this.progressBarControllerScript.DestroyAndCreateProgressBar(this.specialProgressBar, global::UnityEngine.Color.white, true, this.actualSpecialModeTimeLength, base.gameObject, string.Empty, this.iconInvincible);
+						this.specialProgressBar = this.progressBarControllerScript.DestroyAndCreateProgressBar(this.specialProgressBar, Color.white, true, this.actualSpecialModeTimeLength, gameObject, string.Empty, this.iconInvincible);
 					}
 					else
 					{
-						this.specialProgressBar = this.progressBarControllerScript.CreateProgressBar(global::UnityEngine.Color.white, true, this.actualSpecialModeTimeLength, base.gameObject, string.Empty, this.iconInvincible);
+						this.specialProgressBar = this.progressBarControllerScript.CreateProgressBar(Color.white, true, this.actualSpecialModeTimeLength, gameObject, string.Empty, this.iconInvincible);
 					}
 				}
 				else
@@ -502,7 +479,7 @@ public class _playerControl_Script : MonoBehaviour
 						this.redParticleEmitterScript.EmitParticles(false);
 						this.invincibleParticleEmitterScript.EmitParticles(false);
 						this.ExitMagnetMode(true);
-						playerTransform.rotation = global::UnityEngine.Quaternion.Euler(0f, playerAngle + 90f, 0f);
+						playerTransform.rotation = Quaternion.Euler(0f, playerAngle + 90f, 0f);
 						this.sfxAudioSource.clip = this.lightningAudioClip;
 						this.sfxAudioSource.volume = this.lightningVolume;
 						this.sfxAudioSource.Play();
@@ -524,7 +501,7 @@ public class _playerControl_Script : MonoBehaviour
 						this.redParticleEmitterScript.EmitParticles(false);
 						this.invincibleParticleEmitterScript.EmitParticles(false);
 						this.ExitMagnetMode(true);
-						playerTransform.rotation = global::UnityEngine.Quaternion.Euler(0f, playerAngle + 90f, 0f);
+						playerTransform.rotation = Quaternion.Euler(0f, playerAngle + 90f, 0f);
 						this.sfxAudioSource.Stop();
 						this.invincibleAudioSource.Stop();
 						this.levelControlScript.PlayMusic();
@@ -549,7 +526,7 @@ public class _playerControl_Script : MonoBehaviour
 	public virtual void EnterSafeMode()
 	{
 		this.isSafeMode = true;
-		this.safeModeStartTime = global::UnityEngine.Time.time;
+		this.safeModeStartTime = Time.time;
 	}
 
 	public virtual void EnterDieMode()
@@ -567,10 +544,10 @@ public class _playerControl_Script : MonoBehaviour
 		// Branches and platforms bounce the player only while falling (velocity below 0). This
 		// lets the player pass up through them. Landings are ignored during shield flight and in
 		// die mode.
-		if (((Component)((Component)hit).transform).tag == "Branch" && !((double)this.playerYVelocity >= 0.0) && this.specialMode != specialStates.BLUESHIELD && this.specialMode != specialStates.REDSHIELD && !this.isDieMode)
+		if (hit.transform.tag == "Branch" && this.playerYVelocity < 0f && this.specialMode != specialStates.BLUESHIELD && this.specialMode != specialStates.REDSHIELD && !this.isDieMode)
 		{
-			this.lastHitPosition = ((Component)hit).transform.position;
-			this.hitBranchScript = (branchController_Script)((Component)hit).gameObject.GetComponent(typeof(branchController_Script));
+			this.lastHitPosition = hit.transform.position;
+			this.hitBranchScript = hit.gameObject.GetComponent<branchController_Script>();
 			this.hitBranchScript.StartBobbing();
 			this.levelControlScript.CreateLeafParticles(this.hitBranchScript.GetLeavesCenter());
 			this.hitBranchItem = this.hitBranchScript.GetItem();
@@ -597,29 +574,29 @@ public class _playerControl_Script : MonoBehaviour
 		}
 		else
 		{
-			if (((Component)((Component)hit).transform).tag == "Platform" && !((double)this.playerYVelocity >= 0.0) && this.specialMode != specialStates.BLUESHIELD && this.specialMode != specialStates.REDSHIELD && !this.isDieMode)
+			if (hit.transform.tag == "Platform" && this.playerYVelocity < 0f && this.specialMode != specialStates.BLUESHIELD && this.specialMode != specialStates.REDSHIELD && !this.isDieMode)
 			{
-				this.lastHitPosition = ((Component)hit).transform.position;
+				this.lastHitPosition = hit.transform.position;
 				this.Jump();
 				// A platform's behaviour component decides the sound and effect: breaking, moving,
 				// or a plain branch-like platform. A plain platform may lack
 				// branchController_Script, so it is null-checked here, unlike on the Branch path.
-				if ((bool)((breakingPlatform_Behavior)((Component)hit).gameObject.GetComponent(typeof(breakingPlatform_Behavior))))
+				if (hit.gameObject.GetComponent<breakingPlatform_Behavior>())
 				{
-					breakingPlatform_Behavior breakingPlatform_Behavior = (breakingPlatform_Behavior)((Component)hit).gameObject.GetComponent(typeof(breakingPlatform_Behavior));
-					breakingPlatform_Behavior.BreakPlatform();
+					breakingPlatform_Behavior breakingPlatform = hit.gameObject.GetComponent<breakingPlatform_Behavior>();
+					breakingPlatform.BreakPlatform();
 					this.levelControlScript.PlayBranchItemSound("BreakingPlatform");
 				}
 				else
 				{
-					if ((bool)((movingPlatformBehavior)((Component)hit).gameObject.GetComponent(typeof(movingPlatformBehavior))))
+					if (hit.gameObject.GetComponent<movingPlatformBehavior>())
 					{
 						this.levelControlScript.PlayBranchItemSound(string.Empty);
 					}
 					else
 					{
-						this.hitBranchScript = (branchController_Script)((Component)hit).gameObject.GetComponent(typeof(branchController_Script));
-						if ((bool)this.hitBranchScript)
+						this.hitBranchScript = hit.gameObject.GetComponent<branchController_Script>();
+						if (this.hitBranchScript)
 						{
 							this.hitBranchScript.StartBobbing();
 						}
@@ -633,13 +610,13 @@ public class _playerControl_Script : MonoBehaviour
 				// otherwise the shield is lost; otherwise nuts are lost; and only with zero nuts
 				// does the player die. Safe mode after a hit stops one enemy from costing more
 				// than once.
-				if (((Component)((Component)hit).transform).tag == "Enemy" && !this.isSafeMode && !this.isDieMode)
+				if (hit.transform.tag == "Enemy" && !this.isSafeMode && !this.isDieMode)
 				{
 					if (this.specialMode == specialStates.BLUESHIELD || this.specialMode == specialStates.REDSHIELD || this.specialMode == specialStates.INVINCIBLE)
 					{
-						this.levelControlScript.CreateSmokePuff(((Component)hit).gameObject.transform.position);
+						this.levelControlScript.CreateSmokePuff(hit.gameObject.transform.position);
 						this.levelControlScript.AddToKilledEnemies(1);
-						global::UnityEngine.Object.Destroy(((Component)hit).gameObject);
+						Destroy(hit.gameObject);
 					}
 					else
 					{
@@ -661,7 +638,7 @@ public class _playerControl_Script : MonoBehaviour
 						{
 							if (this.levelControlScript.GetNumNuts() > 0)
 							{
-								this.levelControlScript.LoseNuts(((Component)hit).transform.position);
+								this.levelControlScript.LoseNuts(hit.transform.position);
 								if (this.isPlayerAnimator)
 								{
 									playerAnimator.Play("hit_enemy");
@@ -689,16 +666,16 @@ public class _playerControl_Script : MonoBehaviour
 				}
 				else
 				{
-					if (((Component)((Component)hit).transform).tag == "Nut" && !this.isDieMode)
+					if (hit.transform.tag == "Nut" && !this.isDieMode)
 					{
 						this.levelControlScript.AddNuts(1 * this.GetBonusMultiplier());
-						this.levelControlScript.CreateSparkleParticles(((Component)hit).gameObject.transform.position);
-						this.hitNutScript = (nutBehavior_Script)((Component)hit).gameObject.GetComponent("nutBehavior_Script");
+						this.levelControlScript.CreateSparkleParticles(hit.gameObject.transform.position);
+						this.hitNutScript = (nutBehavior_Script)hit.gameObject.GetComponent("nutBehavior_Script");
 						this.nutSpecialMode = this.hitNutScript.GetSpecialMode();
 						// Shows the power-up strength the current nut count would give, as a
 						// percentage. This happens after AddNuts, so the new nut is included. With
 						// a level multiplier of 1, 25 nuts show 50%.
-						this.levelControlScript.AnnouncePowerupLength(RuntimeServices.op_Addition((object)global::UnityEngine.Mathf.RoundToInt(this.FindSpecialModeNutMultiplier((float)this.levelControlScript.GetNumNuts()) * 100f), "%\nPower-up"));
+						this.levelControlScript.AnnouncePowerupLength(Mathf.RoundToInt(this.FindSpecialModeNutMultiplier(this.levelControlScript.GetNumNuts()) * 100f) + "%\nPower-up");
 						if (this.nutSpecialMode != string.Empty)
 						{
 							this.powerUpButtonControlScript.SetMode(this.nutSpecialMode);
@@ -707,34 +684,34 @@ public class _playerControl_Script : MonoBehaviour
 							if (this.needToPopupPowerupInfo)
 							{
 								this.levelControlScript.ShowPowerupInfo();
-								global::UnityEngine.PlayerPrefs.SetInt("CollectedPowerupBefore", 1);
+								PlayerPrefs.SetInt("CollectedPowerupBefore", 1);
 								this.needToPopupPowerupInfo = false;
 							}
 						}
-						global::UnityEngine.Object.Destroy(((Component)hit).gameObject);
+						Destroy(hit.gameObject);
 					}
 					else
 					{
-						if (((Component)((Component)hit).transform).tag == "Golden_Nut")
+						if (hit.transform.tag == "Golden_Nut")
 						{
-							this.levelControlScript.CreateLargeSparkleParticles(((Component)hit).gameObject.transform.position);
+							this.levelControlScript.CreateLargeSparkleParticles(hit.gameObject.transform.position);
 							this.levelControlScript.AddOneGoldenNut();
-							this.levelControlScript.CreateGoldenNut(((Component)hit).gameObject.transform.position.y);
-							global::UnityEngine.Object.Destroy(((Component)hit).gameObject);
+							this.levelControlScript.CreateGoldenNut(hit.gameObject.transform.position.y);
+							Destroy(hit.gameObject);
 						}
 						else
 						{
-							if (((Component)((Component)hit).transform).tag == "Game_Over_Trigger")
+							if (hit.transform.tag == "Game_Over_Trigger")
 							{
 								this.powerUpButtonControlScript.SetMode(string.Empty);
 								this.levelControlScript.DoEndScreen();
 								// Destroying this object stops all further updates and triggers
 								// for the player.
-								global::UnityEngine.Object.Destroy(((Component)this).gameObject);
+								Destroy(gameObject);
 							}
 							else
 							{
-								if (((Component)((Component)hit).transform).tag == "LiteTreeTop")
+								if (hit.transform.tag == "LiteTreeTop")
 								{
 									// The ending runs as a coroutine on this object. Any active
 									// power-up is cleared.
@@ -743,27 +720,27 @@ public class _playerControl_Script : MonoBehaviour
 								}
 								else
 								{
-									if (((Component)((Component)hit).transform).tag == "2x")
+									if (hit.transform.tag == "2x")
 									{
-										this.levelControlScript.CreateSpecialSparkleParticles(((Component)hit).gameObject.transform.position);
+										this.levelControlScript.CreateSpecialSparkleParticles(hit.gameObject.transform.position);
 										this.Enter2xMode();
-										global::UnityEngine.Object.Destroy(((Component)hit).gameObject);
+										Destroy(hit.gameObject);
 									}
 									else
 									{
-										if (((Component)((Component)hit).transform).tag == "Magnet")
+										if (hit.transform.tag == "Magnet")
 										{
-											this.levelControlScript.CreateSpecialSparkleParticles(((Component)hit).gameObject.transform.position);
+											this.levelControlScript.CreateSpecialSparkleParticles(hit.gameObject.transform.position);
 											this.EnterMagnetMode(false);
-											global::UnityEngine.Object.Destroy(((Component)hit).gameObject);
+											Destroy(hit.gameObject);
 										}
 										else
 										{
-											if (((Component)((Component)hit).transform).tag == "Shield")
+											if (hit.transform.tag == "Shield")
 											{
-												this.levelControlScript.CreateSpecialSparkleParticles(((Component)hit).gameObject.transform.position);
+												this.levelControlScript.CreateSpecialSparkleParticles(hit.gameObject.transform.position);
 												this.SetShieldMode(true);
-												global::UnityEngine.Object.Destroy(((Component)hit).gameObject);
+												Destroy(hit.gameObject);
 											}
 										}
 									}
@@ -790,11 +767,11 @@ public class _playerControl_Script : MonoBehaviour
 	{
 		// A viewport y below 0 means the player has fallen below the bottom of the screen, which
 		// ends the run.
-		if ((UnityEngine.Object)this.playerTransform != (UnityEngine.Object)null && (UnityEngine.Object)this.mainCameraTransform != (UnityEngine.Object)null && (double)this.mainCamera.WorldToViewportPoint(this.playerTransform.position).y < 0.0)
+		if (this.playerTransform != null && this.mainCameraTransform != null && this.mainCamera.WorldToViewportPoint(this.playerTransform.position).y < 0f)
 		{
 			this.powerUpButtonControlScript.SetMode(string.Empty);
 			this.levelControlScript.DoEndScreen();
-			global::UnityEngine.Object.Destroy(((Component)this).gameObject);
+			Destroy(gameObject);
 		}
 	}
 
@@ -804,13 +781,13 @@ public class _playerControl_Script : MonoBehaviour
 		{
 			this.isIn2xMode = true;
 			// The 2x bar lasts 20 s and calls Exit2xMode by name when it runs out.
-			this.progressBar2x = this.progressBarControllerScript.CreateProgressBar(global::UnityEngine.Color.yellow, true, 20f, base.gameObject, "Exit2xMode", this.icon2x);
+			this.progressBar2x = this.progressBarControllerScript.CreateProgressBar(Color.yellow, true, 20f, gameObject, "Exit2xMode", this.icon2x);
 		}
 		else
 		{
 			// Collecting 2x again restarts the existing bar's timer instead of adding a second
 			// bar.
-			this.progressBar2x.startTime = global::UnityEngine.Time.time;
+			this.progressBar2x.startTime = Time.time;
 		}
 	}
 
@@ -840,10 +817,10 @@ public class _playerControl_Script : MonoBehaviour
 		if (isFromFireball)
 		{
 			this.magnetModeFromFireball = true;
-			if ((UnityEngine.Object)this.magnetModeCollider == (UnityEngine.Object)null)
+			if (this.magnetModeCollider == null)
 			{
-				this.magnetModeCollider = global::UnityEngine.Object.Instantiate(this.magnetModeColliderPrefab, this.playerTransform.position, Quaternion.identity) as GameObject;
-				this.magnetModeCollider.transform.position = base.gameObject.transform.position;
+				this.magnetModeCollider = Instantiate(this.magnetModeColliderPrefab, this.playerTransform.position, Quaternion.identity) as GameObject;
+				this.magnetModeCollider.transform.position = gameObject.transform.position;
 			}
 		}
 		else
@@ -851,17 +828,17 @@ public class _playerControl_Script : MonoBehaviour
 			if (!this.magnetModeFromItem)
 			{
 				this.magnetModeFromItem = true;
-				if ((UnityEngine.Object)this.magnetModeCollider == (UnityEngine.Object)null)
+				if (this.magnetModeCollider == null)
 				{
-					this.magnetModeCollider = global::UnityEngine.Object.Instantiate(this.magnetModeColliderPrefab, this.playerTransform.position, Quaternion.identity) as GameObject;
-					this.magnetModeCollider.transform.position = base.gameObject.transform.position;
+					this.magnetModeCollider = Instantiate(this.magnetModeColliderPrefab, this.playerTransform.position, Quaternion.identity) as GameObject;
+					this.magnetModeCollider.transform.position = gameObject.transform.position;
 				}
-				this.magnetProgressBar = this.progressBarControllerScript.CreateProgressBar(global::UnityEngine.Color.red, true, 20f, base.gameObject, "ExitMagnetModeFromItem", this.iconMagnet);
+				this.magnetProgressBar = this.progressBarControllerScript.CreateProgressBar(Color.red, true, 20f, gameObject, "ExitMagnetModeFromItem", this.iconMagnet);
 			}
 			else
 			{
 				// Collecting another magnet while one is active restarts the timer.
-				this.magnetProgressBar.startTime = global::UnityEngine.Time.time;
+				this.magnetProgressBar.startTime = Time.time;
 			}
 		}
 	}
@@ -881,7 +858,7 @@ public class _playerControl_Script : MonoBehaviour
 			this.magnetModeFromFireball = false;
 			if (!this.magnetModeFromItem)
 			{
-				global::UnityEngine.Object.Destroy(this.magnetModeCollider);
+				Destroy(this.magnetModeCollider);
 			}
 		}
 		else
@@ -889,7 +866,7 @@ public class _playerControl_Script : MonoBehaviour
 			this.magnetModeFromItem = false;
 			if (!this.magnetModeFromFireball)
 			{
-				global::UnityEngine.Object.Destroy(this.magnetModeCollider);
+				Destroy(this.magnetModeCollider);
 			}
 		}
 	}
@@ -917,29 +894,24 @@ public class _playerControl_Script : MonoBehaviour
 
 	public virtual void MoveAttractedNuts()
 	{
-		bool flag = false;
-		float num = 10f;
-		Vector3 vector = this.playerHipTransform.position;
-		GameObject gameObject;
-		IEnumerator enumerator = global::UnityScript.Lang.UnityRuntimeServices.GetEnumerator(this.nutsMagneticPulled);
-		while (enumerator.MoveNext())
+		bool anyNutLeft = false;
+		float pullRate = 10f;
+		Vector3 hipPosition = this.playerHipTransform.position;
+		// Entries are stored untyped in the UnityScript Array, so foreach casts them back to
+		// GameObject.
+		foreach (GameObject nut in this.nutsMagneticPulled)
 		{
-			object obj = enumerator.Current;
-			// Entries are stored untyped in the UnityScript Array, so they are coerced back to
-			// GameObject.
-			gameObject = ((!(obj is GameObject)) ? ((GameObject)RuntimeServices.Coerce(obj, typeof(GameObject))) : ((GameObject)obj));
-			if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
+			if (nut != null)
 			{
 				// Each frame moves a nut 10 × deltaTime of the remaining distance toward the hip.
 				// At 60 fps that is about a sixth, so nuts ease in and never overshoot.
-				gameObject.transform.position = gameObject.transform.position + (vector - gameObject.transform.position) * num * global::UnityEngine.Time.deltaTime;
-				global::UnityScript.Lang.UnityRuntimeServices.Update(enumerator, gameObject);
-				flag = true;
+				nut.transform.position = nut.transform.position + (hipPosition - nut.transform.position) * pullRate * Time.deltaTime;
+				anyNutLeft = true;
 			}
 		}
 		// Once every tracked nut has been destroyed (collected), the list is emptied so it does
 		// not grow without limit.
-		if (!flag)
+		if (!anyNutLeft)
 		{
 			this.nutsMagneticPulled.Clear();
 		}
@@ -1091,7 +1063,7 @@ public class _playerControl_Script : MonoBehaviour
 
 	private GameObject magnetModeCollider;
 
-	private global::UnityScript.Lang.Array nutsMagneticPulled;
+	private Array nutsMagneticPulled;
 
 	private ProgressBar magnetProgressBar;
 
