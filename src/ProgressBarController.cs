@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -146,7 +145,7 @@ public class ProgressBarController : MonoBehaviour
 				pBarObject.barPosition = barPosition;
 				pBarObject.progressBarGUIObject.SetPosition(barPosition);
 			}
-			if (RuntimeServices.EqualityOperator(pBarObject, barToDestroy))
+			if (pBarObject == barToDestroy)
 			{
 				Destroy(pBarObject.progressBarGameObject);
 				progressBarsArray.RemoveAt(i);
@@ -199,7 +198,7 @@ public class ProgressBarController : MonoBehaviour
 				pBarObject.barPosition = barPosition;
 				pBarObject.progressBarGUIObject.SetPosition(barPosition);
 			}
-			if (RuntimeServices.EqualityOperator(pBarObject, barToDestroy))
+			if (pBarObject == barToDestroy)
 			{
 				Destroy(pBarObject.progressBarGameObject);
 				progressBarsArray.RemoveAt(i);

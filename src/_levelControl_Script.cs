@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
-using Boo.Lang;
 
 [System.Serializable]
 public class _levelControl_Script : MonoBehaviour {
