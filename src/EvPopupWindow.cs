@@ -88,18 +88,18 @@ public class EvPopupWindow : UnityEngine.MonoBehaviour
 
             for (i = 0; i < allGUITexts.Length; ++i)
             {
-                var color2 = allGUITexts[i].material.color;
-                color2.a = UnityEngine.Mathf.Lerp(0, allGUITextsOriginalAlpha[i],
+                var textColor = allGUITexts[i].material.color;
+                textColor.a = UnityEngine.Mathf.Lerp(0, allGUITextsOriginalAlpha[i],
                     (UnityEngine.Time.realtimeSinceStartup - startTime) / animationLength);
-                allGUITexts[i].material.color = color2;
+                allGUITexts[i].material.color = textColor;
             }
 
             for (i = 0; i < allGUITextures.Length; ++i)
             {
-                var color3 = allGUITextures[i].color;
-                color3.a = UnityEngine.Mathf.Lerp(0, allGUITexturesOriginalAlpha[i],
+                var textureColor = allGUITextures[i].color;
+                textureColor.a = UnityEngine.Mathf.Lerp(0, allGUITexturesOriginalAlpha[i],
                     (UnityEngine.Time.realtimeSinceStartup - startTime) / animationLength);
-                allGUITextures[i].color = color3;
+                allGUITextures[i].color = textureColor;
             }
 
             // Final values are written exactly, since the last frame's interpolation may stop
@@ -109,46 +109,46 @@ public class EvPopupWindow : UnityEngine.MonoBehaviour
                 isAnimatingIn = false;
                 popupParentTransform.localScale = originalScale;
 
-                var color4 = vignetteBackgroundGUITexture.color;
-                color4.a = vignetteBackgroundStartAlpha;
-                vignetteBackgroundGUITexture.color = color4;
+                var vignetteColor = vignetteBackgroundGUITexture.color;
+                vignetteColor.a = vignetteBackgroundStartAlpha;
+                vignetteBackgroundGUITexture.color = vignetteColor;
 
                 for (i = 0; i < allGUITexts.Length; ++i)
                 {
-                    var color5 = allGUITexts[i].material.color;
-                    color5.a = allGUITextsOriginalAlpha[i];
-                    allGUITexts[i].material.color = color5;
+                    var textColor = allGUITexts[i].material.color;
+                    textColor.a = allGUITextsOriginalAlpha[i];
+                    allGUITexts[i].material.color = textColor;
                 }
 
                 for (i = 0; i < allGUITextures.Length; ++i)
                 {
-                    var color6 = allGUITextures[i].color;
-                    color6.a = allGUITexturesOriginalAlpha[i];
-                    allGUITextures[i].color = color6;
+                    var textureColor = allGUITextures[i].color;
+                    textureColor.a = allGUITexturesOriginalAlpha[i];
+                    allGUITextures[i].color = textureColor;
                 }
             }
         }
         else if (isAnimatingOut)
         {
-            var color7 = vignetteBackgroundGUITexture.color;
-            color7.a = UnityEngine.Mathf.Lerp(vignetteBackgroundStartAlpha, 0,
+            var vignetteColor = vignetteBackgroundGUITexture.color;
+            vignetteColor.a = UnityEngine.Mathf.Lerp(vignetteBackgroundStartAlpha, 0,
                 (UnityEngine.Time.realtimeSinceStartup - startTime) / animationLength);
-            vignetteBackgroundGUITexture.color = color7;
+            vignetteBackgroundGUITexture.color = vignetteColor;
 
             for (i = 0; i < allGUITexts.Length; ++i)
             {
-                var color8 = allGUITexts[i].material.color;
-                color8.a = UnityEngine.Mathf.Lerp(allGUITextsOriginalAlpha[i], 0,
+                var textColor = allGUITexts[i].material.color;
+                textColor.a = UnityEngine.Mathf.Lerp(allGUITextsOriginalAlpha[i], 0,
                     (UnityEngine.Time.realtimeSinceStartup - startTime - animationLength * 0.5F) / animationLength);
-                allGUITexts[i].material.color = color8;
+                allGUITexts[i].material.color = textColor;
             }
 
             for (i = 0; i < allGUITextures.Length; ++i)
             {
-                var color9 = allGUITextures[i].color;
-                color9.a = UnityEngine.Mathf.Lerp(allGUITexturesOriginalAlpha[i], 0,
+                var textureColor = allGUITextures[i].color;
+                textureColor.a = UnityEngine.Mathf.Lerp(allGUITexturesOriginalAlpha[i], 0,
                     (UnityEngine.Time.realtimeSinceStartup - startTime - animationLength * 0.5F) / animationLength);
-                allGUITextures[i].color = color9;
+                allGUITextures[i].color = textureColor;
             }
 
             // Scale swells to 110% in the first half-length, then shrinks to 65% by 1.5 lengths
@@ -198,18 +198,18 @@ public class EvPopupWindow : UnityEngine.MonoBehaviour
 
         for (i = 0; i < allGUITexts.Length; ++i)
         {
-            var color2 = allGUITexts[i].material.color;
-            color2.a = 0;
-            allGUITexts[i].material.color = color2;
+            var textColor = allGUITexts[i].material.color;
+            textColor.a = 0;
+            allGUITexts[i].material.color = textColor;
 
             allGUITexts[i].enabled = true;
         }
 
         for (i = 0; i < allGUITextures.Length; ++i)
         {
-            var color3 = allGUITextures[i].color;
-            color3.a = 0;
-            allGUITextures[i].color = color3;
+            var textureColor = allGUITextures[i].color;
+            textureColor.a = 0;
+            allGUITextures[i].color = textureColor;
 
             allGUITextures[i].enabled = true;
         }

@@ -37,14 +37,14 @@ public class HeightAndNutsBehavior : MonoBehaviour {
 					outlineGUITexts[i].material.color = outlineColor;
 				}
 			} else {
-				var alpha2 = 1;
-				Color theColor2 = thisGUIText.material.color;
-				theColor2.a = alpha2;
-				thisGUIText.material.color = theColor2;
+				var alpha = 1;
+				Color theColor = thisGUIText.material.color;
+				theColor.a = alpha;
+				thisGUIText.material.color = theColor;
 				for (i = 0; i < outlineGUITexts.Length; i++) {
-					Color outlineColor2 = outlineGUITexts[i].material.color;
-					outlineColor2.a = alpha2;
-					outlineGUITexts[i].material.color = outlineColor2;
+					Color outlineColor = outlineGUITexts[i].material.color;
+					outlineColor.a = alpha;
+					outlineGUITexts[i].material.color = outlineColor;
 				}
 			}
 		}
@@ -82,14 +82,14 @@ public class HeightAndNutsBehavior : MonoBehaviour {
 		// When flashing stops, full opacity is restored. Otherwise the text could stay invisible
 		// if flashing stopped during an alpha-0 phase.
 		if (!flashNuts) {
-			var alpha2 = 1;
-			Color theColor2 = thisGUIText.material.color;
-			theColor2.a = alpha2;
-			thisGUIText.material.color = theColor2;
+			var alpha = 1;
+			Color theColor = thisGUIText.material.color;
+			theColor.a = alpha;
+			thisGUIText.material.color = theColor;
 			for (i = 0; i < outlineGUITexts.Length; i++) {
-					Color outlineColor2 = outlineGUITexts[i].material.color;
-					outlineColor2.a = alpha2;
-					outlineGUITexts[i].material.color = outlineColor2;
+					Color outlineColor = outlineGUITexts[i].material.color;
+					outlineColor.a = alpha;
+					outlineGUITexts[i].material.color = outlineColor;
 			}
 		}
 	}
