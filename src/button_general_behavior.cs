@@ -22,7 +22,7 @@ public class button_general_behavior : UnityEngine.MonoBehaviour
     {
         // Only an enabled texture reacts; once hidden by a click it ignores further input until
         // something re-enables it.
-        if ((bool)thisGUITexture.enabled)
+        if (thisGUITexture.enabled)
             if (UnityEngine.Input.touchCount > 0)
             {
                 touch = UnityEngine.Input.GetTouch(0);

@@ -56,8 +56,8 @@ public class powerupButton_Behavior : MonoBehaviour
 		animationLength = 0.2f;
 		// These are GUITexture screen coordinates. Both x values sit 0.11 in from an edge, so the
 		// left and right layouts mirror each other.
-		rightPosition = new Vector3(0.89f, -0.04f, (float)1000);
-		leftPosition = new Vector3(0.11f, -0.04f, (float)1000);
+		rightPosition = new Vector3(0.89f, -0.04f, 1000f);
+		leftPosition = new Vector3(0.11f, -0.04f, 1000f);
 	}
 
 	public virtual void Awake()
