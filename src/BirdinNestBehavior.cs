@@ -119,8 +119,4 @@ public class BirdinNestBehavior : MonoBehaviour
 	{
 		isSquawking = false;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -24,8 +24,4 @@ public class BirdinNestRangeTriggerBehavior : MonoBehaviour
 			this.birdInNestScript.StopSquawking();
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -93,8 +93,4 @@ public class Countdown_Behavior : MonoBehaviour
 		countdownGUITexture.enabled = true;
 		countdownHighlightGUITexture.enabled = true;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -237,8 +237,4 @@ public class EvButton : UnityEngine.MonoBehaviour
     public virtual void SetObjectToNotify(UnityEngine.GameObject newObj) => gameObjectToNotify = newObj;
 
     public virtual void SetFunctionToCall(string newFunction) => functionToCall = newFunction;
-
-    public virtual void Main()
-    {
-    }
 }

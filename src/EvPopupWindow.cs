@@ -240,8 +240,4 @@ public class EvPopupWindow : UnityEngine.MonoBehaviour
     }
 
     public virtual bool IsActive() => isPopupActive;
-
-    public virtual void Main()
-    {
-    }
 }

@@ -203,8 +203,4 @@ public class EvSwitch : UnityEngine.MonoBehaviour
     public virtual bool IsClickingEnabled() => isClickable;
 
     public virtual bool GetValue() => switchValue;
-
-    public virtual void Main()
-    {
-    }
 }

@@ -137,8 +137,4 @@ public class GoldenNutsHandler : UnityEngine.MonoBehaviour
 
         return returnString;
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -45,8 +45,4 @@ public class GrasshopperOnBranchBehavior : MonoBehaviour
 	{
 		isJumping = false;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

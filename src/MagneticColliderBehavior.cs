@@ -27,8 +27,4 @@ public class MagneticColliderBehavior : MonoBehaviour
 			playerScript.AddNutToAttract(hit.gameObject);
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

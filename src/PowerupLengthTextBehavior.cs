@@ -133,8 +133,4 @@ public class PowerupLengthTextBehavior : MonoBehaviour
 			i++;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -217,8 +217,4 @@ public class ProgressBarController : MonoBehaviour
 		}
 		return CreateProgressBar(newBarColor, newIsTimer, newTimeLength, newObjectToNotify, newFunctionToCall, iconTexture);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -107,8 +107,4 @@ public class ProgressBarGUIObject : MonoBehaviour
 	{
 		iconGUI.texture = newTexture;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

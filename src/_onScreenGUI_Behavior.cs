@@ -59,8 +59,4 @@ public class _onScreenGUI_Behavior : MonoBehaviour
 			heightAndNutsTextScript.FlashNuts(true);
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

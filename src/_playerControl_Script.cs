@@ -917,10 +917,6 @@ public class _playerControl_Script : MonoBehaviour
 		}
 	}
 
-	public virtual void Main()
-	{
-	}
-
 	public GameObject fadeFromWhiteGUI_Half_Sec;
 
 	private bool needToPopupPowerupInfo;

@@ -29,8 +29,4 @@ public class _playerVisibility_Script : MonoBehaviour
 			this.playerControlScript.PlayerIsInvisible();
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -132,8 +132,4 @@ public class announcementTextBehavior : MonoBehaviour
 		}
 		thisGUIText.material.color = defaultFontColor;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -11,8 +11,4 @@ public class auto_loader_Script : UnityEngine.MonoBehaviour
     {
     }
 
-
-    public virtual void Main()
-    {
-    }
 }

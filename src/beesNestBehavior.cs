@@ -40,8 +40,4 @@ public class beesNestBehavior : MonoBehaviour
 			i++;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

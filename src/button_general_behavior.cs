@@ -57,8 +57,4 @@ public class button_general_behavior : UnityEngine.MonoBehaviour
     }
 
     public virtual void SetLevelToLoad(string levelName) => levelToLoad = levelName;
-
-    public virtual void Main()
-    {
-    }
 }

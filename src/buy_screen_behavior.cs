@@ -153,8 +153,4 @@ public class buy_screen_behavior : MonoBehaviour
 		((EvButton)downloadButton.GetComponent(typeof(EvButton))).DisableClicking();
 		SceneManager.LoadScene("main_level");
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -13,8 +13,4 @@ public class enemyColliderScript : MonoBehaviour
 		// Destroying this collider object also destroys the object it belongs to.
 		Destroy(parentGameObject);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -52,8 +52,4 @@ public class flying_bird_controller_script : MonoBehaviour
 	{
 		birdTransform.RotateAround(rotateAroundPoint, Vector3.up, rotateAmount * Time.deltaTime);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -72,8 +72,4 @@ public class flying_black_bird_controller_script : MonoBehaviour
 		position.y = newY;
 		birdTransform.position = position;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

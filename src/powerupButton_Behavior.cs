@@ -287,8 +287,4 @@ public class powerupButton_Behavior : MonoBehaviour
 	{
 		return currentMode;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -46,8 +46,4 @@ public class snake_controller_script : MonoBehaviour
 	{
 		snakeTransform.RotateAround(rotateAroundPoint, Vector3.up, rotateAmount * Time.deltaTime);
 	}
-
-	public virtual void Main()
-	{
-	}
 }
