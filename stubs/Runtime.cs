@@ -24,8 +24,6 @@ namespace UnityScript.Lang
             return items.Count;
         }
 
-        public int Add(object value) => Push(value);
-
         /// <summary>Takes the first element off, or null when there is none.</summary>
         public object Shift()
         {
@@ -36,19 +34,7 @@ namespace UnityScript.Lang
         }
 
         public void RemoveAt(int index) => items.RemoveAt(index);
-        public void Remove(object value) => items.Remove(value);
         public void Clear() => items.Clear();
-        public IEnumerator GetEnumerator() => new ArrayEnumerator(this);
-    }
-
-    /// <summary>Walks an Array by position.</summary>
-    internal sealed class ArrayEnumerator : IEnumerator
-    {
-        internal readonly Array array;
-        internal int index = -1;
-        public ArrayEnumerator(Array array) { this.array = array; }
-        public object Current => array[index];
-        public bool MoveNext() => ++index < array.length;
-        public void Reset() => index = -1;
+        public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 }
